@@ -1,0 +1,38 @@
+public class ComboObjective : IObjective
+{
+
+    private int value;
+    private ObjectiveType type;
+
+    public void Init(ObjectiveType type, int value)
+    {
+        this.value = value;
+        this.type = type;
+    }
+
+    public ObjectiveType GetType()
+    {
+        return type;
+    }
+
+    public string GetDescription()
+    {
+        return "GET A COMBO OF " + value;
+    }
+
+    public int GetValue()
+    {
+        return value;
+    }
+
+    public bool CheckCompletion()
+    {
+        if (ComboSystem.CurrentChain >= value)
+        {
+            return true;
+        }
+
+        return false;
+
+    }
+}
