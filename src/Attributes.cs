@@ -51,7 +51,7 @@ public class Attributes : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds(Random.Range(5f,10f));
 			
-			if (GameController.CurrentState == GameState.Menu)
+			if (GameController.CurrentState == GameController.State.Menu)
 			{
 				// Random.Range with int bounds excludes the maximum, so any index from 0 to Length
 				// minus 1 can be picked.

@@ -48,7 +48,7 @@ public class CollectibleSpawner : MonoBehaviour {
 
         if (Random.value < percentageFromPlayer)
         {
-            bool playerOnGoodSide = CubeController.FacingRight ? CubeController.CurrentState == CubeController.State.Jump : CubeController.CurrentState != CubeController.State.Jump;
+            bool playerOnGoodSide = CubeController.FacingRight ? CubeController.CurrentState == CubeController.State.Jumping : CubeController.CurrentState != CubeController.State.Jumping;
             if (playerOnGoodSide)
             {
                 spawnPoint = new Vector3(Random.Range(player.position.x, CameraController.TopRight.x), Random.Range(CameraController.BottomLeft.y, CameraController.TopRight.y), 0);

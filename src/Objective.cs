@@ -2,23 +2,24 @@ using UnityEngine;
 using System;
 
 [System.Serializable]
+public enum ObjectiveType
+{
+	score,
+	combo,
+	longJumps,
+	time,
+	jumps,
+	bounces,
+	planeCrashes,
+	bounceBonuses
+}
+
+[System.Serializable]
 public class Objective : IComparable<Objective>
 {
 	public string name;
 	public int order;
 	public int slotPath;
-	[System.Serializable]
-	public enum ObjectiveType
-	{
-		coins,
-		combo,
-		longJumps,
-		time,
-		jumps,
-		stunLoon,
-		stunPlane,
-		balloonBonus
-	}
 
 	public ObjectiveType valueType;
 

@@ -57,7 +57,7 @@ public class ObjectiveManager : MonoBehaviour
 
 	void Update()
 	{
-		if (GameController.CurrentState == GameController.State.Playing
+		if (GameController.CurrentState == GameController.State.Gameplay
 			&& CubeController.CurrentState != CubeController.State.Inactive
 			&& Stats.instance.GetCurrentStats() != null)
 		{

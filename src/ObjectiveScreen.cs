@@ -55,7 +55,7 @@ public class ObjectiveScreen : MonoBehaviour
 	void Update()
 	{
 		if (Input.GetMouseButtonDown(0))
-			if (GameController.CurrentState != GameController.State.Playing)
+			if (GameController.CurrentState != GameController.State.Gameplay)
 			{
 				StopCoroutine("AnimateRoutine");
 				animating = false;

@@ -43,7 +43,7 @@ public class Stats : MonoBehaviour {
 	public static int HighestCombo { get { return highestCombo; } }
 
 	/// <summary>
-	/// Counts seconds spent in the Play state since the last hazard collision and is emptied into
+	/// Counts seconds spent in the Gameplay state since the last hazard collision and is emptied into
 	/// totalTimePlayed in HandleDeath.
 	/// </summary>
 	private float gameTimer;
@@ -97,9 +97,9 @@ public class Stats : MonoBehaviour {
 
 	void Update()
 	{
-		// Time accrues only in the Play state; for example, 60 frames at 0.0167 s each add about 1
+		// Time accrues only in the Gameplay state; for example, 60 frames at 0.0167 s each add about 1
 		// s.
-		if(GameController.CurrentState == GameController.State.Play)
+		if(GameController.CurrentState == GameController.State.Gameplay)
 		{
 			gameTimer += Time.deltaTime;
 

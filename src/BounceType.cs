@@ -1,0 +1,6 @@
+public enum BounceType
+{
+	balloon,
+	plane,
+	rocket
+}

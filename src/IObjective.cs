@@ -1,0 +1,6 @@
+public interface IObjective
+{
+	void Init(ObjectiveType type, int value);
+	string GetDescription();
+	bool CheckCompletion();
+}

@@ -1,0 +1,37 @@
+// Stands in for the engine's UI graphics: Graphic (colour, rectTransform), Text and Image. The console is the screen:
+// a Text prints its new text on a line of its own when it changes while it is shown (enabled, object active).
+using System;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform => GetComponent<RectTransform>();
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                value = value ?? "";
+                if (value == m_Text) return;
+                m_Text = value;
+                if (isActiveAndEnabled) Console.WriteLine(m_Text);
+            }
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+    }
+}

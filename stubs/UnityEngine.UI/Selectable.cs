@@ -1,0 +1,53 @@
+// Stands in for the engine's UI controls: Selectable (interactable), Button with its onClick event and Toggle with isOn
+// and its onValueChanged event. Click() is the host's pointer: it acts only while the control is shown and interactable.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        internal bool CanClick => isActiveAndEnabled && interactable;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public bool Click()
+        {
+            if (!CanClick) return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] bool m_IsOn = true;
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (value == m_IsOn) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public bool Click()
+        {
+            if (!CanClick) return false;
+            isOn = !isOn;
+            return true;
+        }
+    }
+}
