@@ -81,11 +81,11 @@ public class MainScene
         att.isMoneyCat = moneyCat;
         att.unibillID = unibill;
         var cs = c.GetComponent<CharacterScript>();
-        cs.bits = new GameObject[0];
-        cs.detatchables = new GameObject[0];
-        cs.startRots = new Vector3[0]; cs.startPos = new Vector3[0];
-        cs.waggleDirs = new CharacterScript.WaggleDir[0]; cs.moveDirs = new CharacterScript.MoveDir[0];
-        cs.moveAmounts = new int[0]; cs.moveByAmounts = new float[0];
+        cs.noOfBits = 1; cs.bits = new[] { body };
+        cs.detatchables = new[] { Model("Hat", c.transform, color) };
+        cs.startRots = new Vector3[1]; cs.startPos = new Vector3[1];
+        cs.waggleDirs = new[] { CharacterScript.WaggleDir.z }; cs.moveDirs = new[] { CharacterScript.MoveDir.y };
+        cs.moveAmounts = new[] { 15 }; cs.moveByAmounts = new[] { 0.2f }; cs.spazTimes = 2; cs.spazFrequency = 0.05f;
         return c;
     }
 
@@ -266,16 +266,58 @@ public class MainScene
     {
         GameObject o = Obj(name, Prefabs.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(ObstacleController));
         o.GetComponent<Rigidbody2D>().isKinematic = true;
+        o.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
         o.GetComponent<ObstacleController>().speed = 3;
-        Model("Model", o.transform, Color.white);
-        if (type == typeof(CloudObstacle)) { o.tag = "Environment"; o.AddComponent<CloudObstacle>(); return o; }
+        GameObject particles = Obj(name + "Particles", Prefabs.transform, typeof(ParticleSystem), typeof(CloudDissipate));
+        if (type == typeof(CloudObstacle))
+        {
+            UnityEngine.Object.Destroy(o.GetComponent<BoxCollider2D>());
+            GameObject cloud = Model("Cloud", Prefabs.transform, Color.white);
+            cloud.AddComponent<BoxCollider2D>().size = new Vector2(2, 1);
+            var cl = cloud.AddComponent<Cloud>();
+            cl.rotateSpeed = 10; cl.dissipatePrefab = particles; cl.eyes = Obj("Eyes", cloud.transform);
+            UnityEngine.Object.Instantiate(cloud).transform.SetParent(o.transform, false);
+            var co = o.AddComponent<CloudObstacle>(); co.cloud = cloud; co.variance = 1;
+            return o;
+        }
         o.tag = "Hazard";
-        o.AddComponent<LineRenderer>();
-        var c = o.AddComponent(type);
+        var line = o.AddComponent<LineRenderer>();
+        line.sharedMaterial = Mat(name + "Light", Color.white);
+        Component c;
+        if (type == typeof(Balloon))
+        {
+            Model("Mesh", Obj("Balloon", o.transform).transform, Color.red);
+            GameObject[] nodes = { Obj("Node1", o.transform), Obj("Node2", o.transform), Obj("Node3", o.transform), Obj("CoinHolder", o.transform) };
+            for (int i = 0; i < nodes.Length; i++) nodes[i].transform.localPosition = new Vector3(0, -1 - i * 0.5f, 0);
+            var b = o.AddComponent<Balloon>(); c = b;
+            b.squishSpeed = 3; b.noOfRopePoints = 4; b.ropeNodes = nodes; b.ropeNode = nodes[0]; b.ropeLength = 2; b.massScale = 1;
+            b.finalRopeNode = nodes[3]; b.mat1 = Mat("Rope1", Color.white); b.mat2 = Mat("Rope2", Color.white);
+            b.balloonColors = new[] { Color.red, Color.blue, Color.green }; b.redCoin = RigidCoinPrefab; b.ropeRenderer = line;
+        }
+        else if (type == typeof(Plane))
+        {
+            o.AddComponent<MeshRenderer>().sharedMaterial = Mat("Plane", Color.white);
+            Obj("Headlight", o.transform); Model("Body", o.transform, Color.white); Model("Propeller", o.transform, Color.grey);
+            var p = o.AddComponent<Plane>(); c = p;
+            p.noOfLines = 4; p.headlightExpandTime = 0.5f; p.headlightXPosOffset = 1; p.segmentLength = 1; p.spawnBackOffset = 1;
+            p.startSourceWidth = 0.1f; p.startEndWidth = 0.5f; p.endSourceWidth = 0.2f; p.endEndWidth = 1; p.fadeOutSpeed = 1;
+            p.upForce = 5; p.coinFrequency = 0.5f; p.coinBarrageNo = 3; p.cloudParticles = particles; p.cloudParticlesXOffset = 1;
+            p.planeColors = new[] { Color.white, Color.red }; p.extraCoinForce = 2; p.stunFrameSkipTime = 0.1f;
+        }
+        else
+        {
+            var r = o.AddComponent<Rocket>(); c = r;
+            r.headlight = line; r.squishSpeed = 3; r.noOfLines = 4; r.headlightExpandTime = 0.5f; r.headlightYPosOffset = 1;
+            r.segmentLength = 1; r.spawnBackOffset = 1; r.startSourceWidth = 0.1f; r.startEndWidth = 0.5f; r.endSourceWidth = 0.2f;
+            r.endEndWidth = 1; r.fadeOutSpeed = 1; r.expandPointY = 1; r.coinForce = 50; r.coinBlastFrequency = 0.5f;
+            r.coinLeftPos = Obj("CoinLeft", o.transform).transform; r.coinMidPos = Obj("CoinMid", o.transform).transform;
+            r.coinRightPos = Obj("CoinRight", o.transform).transform; r.cloudParticles = particles; r.yCloudParticlesOffset = 1;
+        }
         foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (f.FieldType == typeof(GameObject) && f.Name.ToLower().Contains("coin")) f.SetValue(c, RigidCoinPrefab);
-            if (f.FieldType == typeof(float) && f.Name.StartsWith("stun")) f.SetValue(c, f.Name == "stunAmount" ? 6f : 0.8f);
+            if (f.Name == "rigidCoin") f.SetValue(c, RigidCoinPrefab);
+            if (f.Name == "stunAmount") f.SetValue(c, 6f);
+            if (f.Name == "stunTime") f.SetValue(c, 0.8f);
         }
         return o;
     }
@@ -370,8 +412,8 @@ public class MainScene
         Gui.cannonParticles = Obj("Cannon", c, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 
         // Gameplay screen: score, pause button, pre-game screens
-        var score = UI("ScoreBox", gameplay).gameObject.AddComponent<Score>();
-        scoreTexts.Add(Label("Score", score.transform));
+        var score = UI("ScoreBox", c).gameObject.AddComponent<Score>();
+        scoreTexts.Add(Label("Score", gameplay));
         score.scoreText = scoreTexts.ToArray(); score.highScoreText = highTexts.ToArray();
         score.animateTime = 0.5f; score.animateScale = 1.5f; score.popTime = 0.05f; score.popScale = 1.2f;
         Button pauseButton = Btn("Pause", gameplay, Gui.PauseCheck);
@@ -420,7 +462,7 @@ public class MainScene
         Btn("Back", select, Gui.BackButton); Btn("Back", credits, Gui.BackButton);
 
         // Coins collected
-        var coins = menu.gameObject.AddComponent<CoinsCollected>();
+        var coins = Game.gameObject.AddComponent<CoinsCollected>();
         coins.coinsToUnlockChar = 100; coins.timeBetweenTicks = 0.02f; coins.coinsPerTick = 5; coins.flashTime = 0.5f;
         coins.displayTexts = coinTexts.ToArray(); coins.backgroundImage = UI("CoinsBackground", menu).gameObject.AddComponent<Image>();
 

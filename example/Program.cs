@@ -19,8 +19,10 @@ public static class Program
         scene.Root.SetActive(true);
         var clock = Stopwatch.StartNew();
         long frames = 0, nextInput = 0;
+        NewGUI.State shown = NewGUI.State.Credits;
         while (!Host.QuitRequested)
         {
+            if (NewGUI.currentState != shown) Console.WriteLine($"[screen: {shown = NewGUI.currentState}]");
             if (frames >= nextInput && lines.TryTake(out string line))
             {
                 Apply(line.Trim());

@@ -53,8 +53,9 @@ namespace UnityEngine
             Coroutine outer = Current;
             Current = c;
             bool more;
+            // A coroutine that throws is logged and ends; whoever waits on it waits on, as in the engine.
             try { more = c.m_Routine.MoveNext(); }
-            catch (Exception e) { Debug.LogException(e); more = false; }
+            catch (Exception e) { Debug.LogException(e); c.m_Done = true; s_Running.Remove(c); return; }
             finally { Current = outer; }
             if (c.m_Done) return;
             if (!more) { Finish(c); return; }
