@@ -265,7 +265,7 @@ public class MainScene
     GameObject Obstacle(string name, Type type)
     {
         GameObject o = Obj(name, Prefabs.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(ObstacleController));
-        o.GetComponent<Rigidbody2D>().isKinematic = true;
+        o.GetComponent<Rigidbody2D>().gravityScale = 0;
         o.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
         o.GetComponent<ObstacleController>().speed = 3;
         GameObject particles = Obj(name + "Particles", Prefabs.transform, typeof(ParticleSystem), typeof(CloudDissipate));

@@ -1,6 +1,6 @@
 // Stands in for the engine's 2D physics step (Physics2D, Collision2D, ContactPoint2D). Once per fixed step the bodies
-// move, then every two enabled colliders on active objects where at least one has a Rigidbody2D (and not the same
-// one) are tested for overlap of their world bounds in x and y. A pair that overlaps now but did not on the last step
+// move, then every two enabled colliders on active objects where at least one has a non-kinematic Rigidbody2D (and not
+// the same one) are tested for overlap of their world bounds in x and y. A pair that overlaps now but did not on the last step
 // sends OnTriggerEnter2D(other collider) when either is a trigger, else OnCollisionEnter2D(Collision2D) with one
 // contact at the middle of the overlap whose normal points from the other collider to the receiver along the axis of
 // least overlap. Messages go to each collider's object and to its body's object when that is another one.
@@ -48,7 +48,7 @@ namespace UnityEngine
                     Collider2D a = all[i], b = all[j];
                     if (!Live(a) || !Live(b)) continue;
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb) continue;
+                    if (ra == rb || !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
                     Bounds ba = a.bounds, bb = b.bounds;
                     float ox = Mathf.Min(ba.max.x, bb.max.x) - Mathf.Max(ba.min.x, bb.min.x);
                     float oy = Mathf.Min(ba.max.y, bb.max.y) - Mathf.Max(ba.min.y, bb.min.y);
