@@ -487,7 +487,7 @@ public class MainScene
         ncu.scratchCard = card; ncu.scratchIt = card.GetComponent<ScratchIt>(); ncu.buttons = new GameObject[0];
         ncu.characterPos = Obj("CharacterPos", card.transform).transform; ncu.animateSpeed = 1; ncu.unlockedCharacterScale = 50;
         ncu.waitAfterReveal = 1; ncu.hideDistance = 1000; ncu.priceText = Label("Price", unlock);
-        ncu.scratchTextRect = UI("ScratchText", unlock); ncu.nameText = Label("CardName", unlock); ncu.nameAnimateSpeed = 5;
+        ncu.scratchTextRect = UI("ScratchText", unlock); ncu.nameText = Label("CardName", unlock); ncu.nameAnimateSpeed = 400;
 
         // Gift chest
         var ga = gift.gameObject.AddComponent<GiftAnimator>();

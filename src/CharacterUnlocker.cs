@@ -48,6 +48,7 @@ public class CharacterUnlocker : MonoBehaviour {
 	}
 
 	public void AnimateUnlockedCharacter(GameObject unlockedCharacter, bool withCage){
+		if (withCage) Instantiate (CharacterSelector.instance.cagePrefab).transform.SetParent (unlockedCharacter.transform, false);
 		StartCoroutine (UnlockRoutine (unlockedCharacter, withCage));
 	}
 

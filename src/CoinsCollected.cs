@@ -53,6 +53,7 @@ public class CoinsCollected : MonoBehaviour {
 	}
 	
 	void UnlockReady () {
+		StartCoroutine (ReadyRoutine ());
 	}
 
 	IEnumerator ReadyRoutine () {

@@ -192,7 +192,7 @@ public class GameController : MonoBehaviour {
     private void HandleSelectCharacter(GameObject selectedCharacter) {
         cubeController.SetCharacter(selectedCharacter);
         cubeController.ResetPosition();
-        if(NewCharacterUnlock.animating || NewGUI.currentState == NewGUI.State.Logo) return;
+        if(NewCharacterUnlock.animating || CharacterUnlocker.UnlockInProgress || NewGUI.currentState == NewGUI.State.Logo) return;
         NewGUI.SetState(NewGUI.State.MainMenu);
     }
 

@@ -138,7 +138,7 @@ public class Stats : MonoBehaviour {
 
 	/// <summary>
 	/// Keeps a running maximum: with 5 stored, a combo of 7 raises it to 7, and a later 3 leaves it
-	/// at 7.
+	/// at 7; the current game's record keeps its own.
 	/// </summary>
 	public void SendHighestCombo (int combo)
 	{
@@ -146,6 +146,7 @@ public class Stats : MonoBehaviour {
 		{
 			highestCombo = combo;
 		}
+		if(currentStats != null && combo > currentStats.highestCombo) currentStats.highestCombo = combo;
 	}
 
 	void HandleLoonStun (){

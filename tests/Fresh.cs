@@ -16,7 +16,7 @@ public static class Fresh
     // The game's statics, and the stand-ins' static events, as they were before any scene ran.
     static Fresh()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "critter-tests-prefs.json"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), $"critter-tests-prefs-{Environment.ProcessId}.json"));
         foreach (Type t in typeof(GameController).Assembly.GetTypes().Concat(typeof(Host).Assembly.GetTypes()).Where(t => !t.ContainsGenericParameters))
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);

@@ -136,7 +136,12 @@ public class HelperComponentTests
 
         // CharacterUnlockButton, with 150 coins of the 100 needed.
         PlayerPrefs.SetInt("coinsCollected", 150);
-        new GameObject("coins").AddComponent<CoinsCollected>().coinsToUnlockChar = 100;
+        var coinsHolder = new GameObject("coins");
+        coinsHolder.SetActive(false);
+        var coins = coinsHolder.AddComponent<CoinsCollected>();
+        coins.coinsToUnlockChar = 100;
+        coins.backgroundImage = new GameObject("bg").AddComponent<Image>();
+        coinsHolder.SetActive(true);
         var unlock = new GameObject("unlock", typeof(Image), typeof(Button)).AddComponent<CharacterUnlockButton>();
         unlock.flashColor = Color.red; unlock.flashingTime = 0.3f;
         Image unlockImage = unlock.GetComponent<Image>();
