@@ -71,10 +71,12 @@ public class MainScene
     {
         GameObject c = Obj(name, Prefabs.transform, typeof(Attributes), typeof(CharacterScript));
         GameObject body = Model("Body", c.transform, color);
+        Model("Eye", body.transform, Color.black).tag = "Eye";
+        c.AddComponent<Blink>();
         var att = c.GetComponent<Attributes>();
         att.directionalLightCustomColour = Color.clear;
         att.cloudMaterialCustomColour = Color.clear;
-        att.ambientSounds = new AudioClip[0];
+        att.ambientSounds = new[] { Clip(name + "Ambient0"), Clip(name + "Ambient1") };
         att.customBackgrounds = new Texture2D[0];
         att.customAmplifyTextures = new Texture2D[0];
         att.myMainMaterials = new[] { body.GetComponent<MeshRenderer>().sharedMaterial };
@@ -123,6 +125,13 @@ public class MainScene
         CoinPrefab = Coin("Coin", false);
         RigidCoinPrefab = Coin("RigidCoin", true);
         Critters = new[] { Critter("Fluffy", Color.white), Critter("Spike", Color.red), Critter("Puff", Color.blue) };
+        Critters[1].GetComponent<Attributes>().directionalLightCustomColour = new Color(1, 0.5f, 0.5f);
+        var puff = Critters[2].GetComponent<Attributes>();
+        puff.hasCustomBackground = true; puff.customBackgrounds = new[] { new Texture2D(4, 4) { name = "PuffSky0" }, new Texture2D(4, 4) { name = "PuffSky1" } };
+        puff.hasCustomAmplifyColors = true; puff.blendAmount = 0.5f; puff.maskTexture = new Texture2D(4, 4) { name = "PuffMask" };
+        puff.customAmplifyTextures = new[] { new Texture2D(4, 4) { name = "PuffLut" }, new Texture2D(4, 4) { name = "PuffLutBlend" } };
+        GameObject lovely = Obj("Lovely", Critters[0].transform, typeof(ParticleSystem), typeof(LovelyController));
+        lovely.GetComponent<ParticleSystem>().playOnAwake = false;
         GameObject star = Critter("Star", Color.yellow);
         GameObject goldie = Critter("Goldie", Color.yellow, true, "premium.critter");
         GameObject smoke = Obj("PuffOfSmoke", Prefabs.transform, typeof(ParticleSystem));
@@ -140,6 +149,23 @@ public class MainScene
         sky.transform.localScale = new Vector3(40, 40, 1);
         GameObject gameplayPos = Obj("GameplayPos", root);
         gameplayPos.transform.position = new Vector3(0, 0, -100);
+        GameObject clouds = Obj("Clouds", root);
+        Renderer[] cloudRenderers = new Renderer[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject ac = Model("AmbientCloud" + i, clouds.transform, Color.white);
+            ac.transform.localPosition = new Vector3(-20 + i * 15, 4 - i * 4, 0);
+            var amb = ac.AddComponent<AmbientCloud>(); amb.resetXPosition = -25; amb.startXPosition = 25; amb.scrollSpeed = 1;
+            cloudRenderers[i] = ac.GetComponent<MeshRenderer>();
+        }
+        clouds.AddComponent<SetRenderQueue>().queueNo = 3100;
+        var ba = camGo.AddComponent<BackgroundAnimator>();
+        camGo.AddComponent<AmplifyColorEffect>();
+        ba.cloudMaterials = cloudRenderers; ba.scrollSpeed = 0.05f; ba.yScrollMagnitude = 0.1f; ba.yCustomOffset = 0.1f;
+        ba.customTex = new Renderer[] { Model("SkyLayer0", root, Color.white).GetComponent<MeshRenderer>(), Model("SkyLayer1", root, Color.white).GetComponent<MeshRenderer>() };
+        GameObject ship = Model("Ship", root, Color.grey);
+        ship.transform.position = new Vector3(6, 8, 30);
+        var wobble = ship.AddComponent<ShipWobble>(); wobble.speed = 1; wobble.wobbleAmount = 10; wobble.bobAmount = 0.5f;
         GameObject lightGo = Obj("Directional Light", root, typeof(Light));
         lightGo.AddComponent<DirectionalLight>().lerpTime = 1;
 
@@ -196,6 +222,13 @@ public class MainScene
         Cube.shockFilter = shock.GetComponent<MeshFilter>();
         Cube.shockMeshes = new[] { new Mesh { name = "Shock0" }, new Mesh { name = "Shock1" }, new Mesh { name = "Shock2" } };
         cc.playerTransform = cube.transform;
+        GameObject trail = Obj("Trail", cube.transform, typeof(TrailRenderer), typeof(TrailRendererReset));
+        trail.GetComponent<TrailRenderer>().time = 0.5f;
+        GameObject charCam = Obj("CharacterCamera", root);
+        var chc = charCam.AddComponent<CharacterCamera>();
+        chc.cubeObject = cube; chc.cameraZPos = -50; chc.yModifier = 1; chc.emitRate = 20;
+        chc.characterParticles = Obj("ComboParticles", charCam.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        chc.phaseColors = new[] { Color.yellow, new Color(1, 0.5f, 0), Color.red };
 
         // ---- Game logic ----
         GameObject logic = Obj("GameLogic", root);
@@ -218,6 +251,7 @@ public class MainScene
         social.achievementIDs = new[] { "achievement.firstgame", "achievement.critter" };
         var ads = logic.AddComponent<AdHandler>();
         ads.androidID = "ads.game"; ads.iosID = "ads.game";
+        typeof(AdHandler).GetField("adReward", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ads, 20);
         logic.AddComponent<UniBillManager>();
         logic.AddComponent<EveryplayHandler>();
         logic.AddComponent<SocialSharing>().facebookImage = new Texture2D(4, 4);
@@ -269,6 +303,7 @@ public class MainScene
         o.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
         o.GetComponent<ObstacleController>().speed = 3;
         GameObject particles = Obj(name + "Particles", Prefabs.transform, typeof(ParticleSystem), typeof(CloudDissipate));
+        particles.GetComponent<CloudDissipate>().lifetime = 2; particles.GetComponent<CloudDissipate>().zPosition = -1;
         if (type == typeof(CloudObstacle))
         {
             UnityEngine.Object.Destroy(o.GetComponent<BoxCollider2D>());
@@ -376,7 +411,9 @@ public class MainScene
             Btn("Leaderboards", m, Gui.LeaderboardsButton); Btn("Achievements", m, Gui.AchievementsButton);
             Btn("Credits", m, Gui.CreditsButton); Btn("RestoreTransactions", m, Gui.RestoreTransactions);
             Button replay = Btn("Replay", m, Gui.ReplayButton); everyplay.Add(replay.gameObject);
-            GameObject rec = UI("Record", m).gameObject; rec.AddComponent<Toggle>(); everyplay.Add(rec);
+            GameObject rec = UI("Record", m).gameObject; Toggle recToggle = rec.AddComponent<Toggle>(); everyplay.Add(rec);
+            recToggle.isOn = false; recToggle.onValueChanged.AddListener(Game.GetComponent<EveryplayHandler>().RecordingSwitch);
+            replay.gameObject.SetActive(false); rec.SetActive(false); // shown when recording is supported
             coinTexts.Add(Label("Coins", m)); comboTexts.Add(Label("HighestCombo", m));
             titles.Add(UI("Title", m).gameObject);
             GameObject so = UI("ScoreDisplay", m).gameObject; scoreObjs.Add(so); scoreTexts.Add(Label("Score", so.transform));
@@ -460,6 +497,12 @@ public class MainScene
         Selector.characterNumber = Label("CharacterNumber", select);
         Selector.lockedColor = Color.black; Selector.unlockedColor = Color.white;
         Btn("Back", select, Gui.BackButton); Btn("Back", credits, Gui.BackButton);
+        GameObject parade = Obj("CritterParade", select, typeof(Animator));
+        parade.GetComponent<Animator>().Declare("Next", "Parade", 3f, "Idle", "FinishedAnimating", 3f);
+        parade.AddComponent<CritterAnimator>().animTransform = Obj("Walker", parade.transform).transform;
+        var falling = Obj("FallingCharacter", select).AddComponent<FallingCharacter>();
+        falling.fallFrom = Obj("FallFrom", select).transform; falling.fallTo = Obj("FallTo", select).transform;
+        falling.fallFrom.localPosition = new Vector3(0, 300, 0); falling.fallTime = 1; falling.waitForFall = 0.5f; falling.tintColor = Color.grey;
 
         // Coins collected
         var coins = Game.gameObject.AddComponent<CoinsCollected>();
@@ -477,6 +520,9 @@ public class MainScene
         cu.cableTransform = cable.transform; cu.clawTransform = clawHand.transform; cu.clawLocalPos = new Vector3(0, -1, 0);
         cu.groundLocalPos = new Vector3(0, -5, 0); cu.nameTextPos = new Vector2(0.5f, 0.7f); cu.puffOfSmoke = smoke;
         cu.moneyCat = UI("MoneyCat", unlock).gameObject;
+        var rope = Obj("Rope", unlock, typeof(LineRenderer)).AddComponent<RenderLine>();
+        rope.noOfRopePoints = 2; rope.ropeMaterial = Mat("Rope", Color.black);
+        rope.ropeNodes = new[] { Obj("RopeTop", claw.transform).transform, Obj("RopeEnd", cable.transform).transform };
 
         // Scratch-card unlock
         GameObject cardHolder = UI("CardHolder", unlock).gameObject;

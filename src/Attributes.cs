@@ -31,10 +31,11 @@ public class Attributes : MonoBehaviour {
 	public Texture2D maskTexture;
 	void Start () {
 		// Adds a non-looping AudioSource when none is attached, so the ambient loop always has one
-		// to play through.
+		// to play through; it is muted while the sound setting is off.
 		if (GetComponent<AudioSource>() == null)
 		{
 			gameObject.AddComponent<AudioSource>();
+			GetComponent<AudioSource>().volume = Settings.SoundOn ? 1 : 0;
 			GetComponent<AudioSource>().loop = false; 
 			GetComponent<AudioSource>().playOnAwake = false; 
 		}

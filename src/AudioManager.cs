@@ -291,7 +291,7 @@ public class AudioManager : MonoBehaviour {
 
 	void GameOverMusic () {
 		if (Settings.SoundOn) {
-			StartCoroutine (FadeOut (musicSource));
+			StartCoroutine ("FadeOut", musicSource);
 			ambientSource.Stop ();
 			SFXSource.clip = gameOverClip;
 			SFXSource.Play ();
@@ -324,7 +324,7 @@ public class AudioManager : MonoBehaviour {
 	void MainMenuMusic () {
 		if (Settings.SoundOn) {
 			musicTimeCache = musicSource.time;
-			StartCoroutine (FadeUpAmbient());
+			StartCoroutine ("FadeUpAmbient");
 			StartCoroutine (FadeIn (musicSource));
 			musicSource.clip = mainMenuMusic;
 			musicSource.time = musicTimeCache;
@@ -333,7 +333,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	IEnumerator FadeDownAmbient () {
-		StopCoroutine (FadeUpAmbient());
+		StopCoroutine ("FadeUpAmbient");
 		if (Settings.SoundOn) {
 			while (ambientSource.volume > 0.2f) {
 				ambientSource.volume = Mathf.MoveTowards (ambientSource.volume, 0.2f, Time.deltaTime * fadeSpeed);
@@ -343,7 +343,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	IEnumerator FadeUpAmbient () {
-		StopCoroutine (FadeDownAmbient());
+		StopCoroutine ("FadeDownAmbient");
 		if (Settings.SoundOn) {
 			while (ambientSource.volume < 1f) {
 				ambientSource.volume = Mathf.MoveTowards (ambientSource.volume, 1f, Time.deltaTime * fadeSpeed);
@@ -356,7 +356,7 @@ public class AudioManager : MonoBehaviour {
 		if (Settings.SoundOn) {
 			musicTimeCache = musicSource.time;
 			musicSource.Stop ();
-			StartCoroutine (FadeDownAmbient());
+			StartCoroutine ("FadeDownAmbient");
 			StartCoroutine (FadeIn (musicSource));
 			musicSource.clip = subMenuMusic [NewGUI.SelectedSubMenu];
 			musicSource.Play ();

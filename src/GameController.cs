@@ -314,6 +314,21 @@ public class GameController : MonoBehaviour {
         }
     }
 
+    private IEnumerator MenuTutorial() {
+        addCoinsAmount = 0; // the last game's coins were added on the way into the menu
+        for (int i = 0; i < NewGUI.instance.settingsTrays.Length; i++) {
+            if (!NewGUI.instance.settingsTrays[i].Open) NewGUI.instance.settingsTrays[i].Switch();
+        }
+        NewGUI.instance.HighlightGUIObject(NewGUI.PortraitMode ? NewGUI.instance.portraitInstructonsHighlight : NewGUI.instance.instructionsHighlight, NewGUI.instance.ggVaultIntructionText);
+
+        while (NewGUI.highlighting) {
+            yield return null;
+        }
+
+        menuTutorial = false;
+        nextState = State.Menu;
+    }
+
     private IEnumerator Gameplay() {
         Score.Reset();
 

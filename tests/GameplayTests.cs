@@ -152,7 +152,7 @@ public class GameplayTests
         MainScene s = Game();
         Balloon loon = null;
         Rigidbody2D coin = null;
-        for (int i = 0; i < 20 && CubeController.CurrentState != CubeController.State.Stunned; i++)
+        for (int i = 0; i < 40 && (CubeController.CurrentState != CubeController.State.Stunned || coin == null); i++)
         {
             Fresh.Tap(0.1f);
             if (loon != null) loon.gameObject.Recycle();
