@@ -62,6 +62,16 @@ public static class Fresh
         Host.Run(after);
     }
 
+    /// <summary>What the scripts and the stand-ins print while the action runs.</summary>
+    public static string Printed(Action action)
+    {
+        TextWriter was = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(was); }
+        return log.ToString();
+    }
+
     public static void Click(string name, float after = 0.5f)
     {
         Assert.True(UnityEngine.UI.UIHost.Click(name), "no active button " + name);

@@ -42,14 +42,6 @@ public class GameplayTests
             else Host.Run(0.05f);
     }
 
-    static string Printed(Action a)
-    {
-        var w = new StringWriter();
-        TextWriter old = Console.Out;
-        Console.SetOut(w);
-        try { a(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     [Fact]
     public void CoinsInJumpsChainAndBonusesAndSpecialCoinsRain()
@@ -234,7 +226,7 @@ public class GameplayTests
         Coin(s);
         Fresh.Tap(0.4f);
         Coin(s);
-        string shown = Printed(() => { for (int i = 0; i < 20 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f); });
+        string shown = Fresh.Printed(() => { for (int i = 0; i < 20 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f); });
         Assert.Contains("Analytics event gameOver: score = 3, coins collected = 2, no of jumps = 2,", shown);
         Assert.Contains("highest combo = 2,", shown);
         Assert.Contains("game no = 1", shown);

@@ -6,15 +6,6 @@ using Xunit;
 
 public class GiftSdkTests
 {
-    // What the scripts print (the log, the Android stand-in) while the action runs.
-    static string Printed(Action action)
-    {
-        TextWriter was = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(was); }
-        return log.ToString();
-    }
 
     static void Frame() => Host.Frame(1 / 60f);
 
@@ -27,25 +18,25 @@ public class GiftSdkTests
         var sample = go.AddComponent<SampleGifts>();
         sample.sampleGiftIcon = new Texture2D(8, 8) { name = "GiftIcon" };
         sample.powerupIcons = new[] { new Texture2D(8, 8) { name = "Zapper" } };
-        Assert.Contains("Player registered successfully", Printed(Frame));
+        Assert.Contains("Player registered successfully", Fresh.Printed(Frame));
         Assert.Same(giftgaming.use.mainSkin, GUI.skin);
         GUI.HostClick("giftgaming® Vault");
-        Assert.Contains("giftgaming Vault opened", Printed(Frame));
+        Assert.Contains("giftgaming Vault opened", Fresh.Printed(Frame));
         GUI.HostClick("Close");
-        Assert.Contains("giftgaming Vault closed", Printed(Frame));
+        Assert.Contains("giftgaming Vault closed", Fresh.Printed(Frame));
 
         GUI.HostClick("GiftIcon");
-        Assert.DoesNotContain("opened", Printed(Frame)); // no icon while no gift is ready
-        Assert.Contains("Gift Ready", Printed(() => giftgaming.HostDeliverGift("SWEET_ZAPPER")));
+        Assert.DoesNotContain("opened", Fresh.Printed(Frame)); // no icon while no gift is ready
+        Assert.Contains("Gift Ready", Fresh.Printed(() => giftgaming.HostDeliverGift("SWEET_ZAPPER")));
         GUI.HostClick("GiftIcon");
-        Assert.Contains("powerup icon Zapper", Printed(Frame));
+        Assert.Contains("powerup icon Zapper", Fresh.Printed(Frame));
         Assert.False(giftgaming.isGiftReady());
         GUI.HostClick("Close");
-        Assert.Contains("Adding sweet zapper", Printed(Frame));
+        Assert.Contains("Adding sweet zapper", Fresh.Printed(Frame));
 
         giftgaming.HostDeliverGift("PREFERENCES_GIFT");
         GUI.HostClick("GiftIcon");
-        string shown = Printed(Frame);
+        string shown = Fresh.Printed(Frame);
         Assert.Contains("Now showing Preferences", shown);
         Assert.Contains("powerup icon Zapper", shown);
         Assert.Equal(0, Host.Errors);
@@ -76,7 +67,7 @@ public class GiftSdkTests
             Assert.Same(badge, sdk.mainSkin.GetStyle("AddToPassbook").normal.background);
             Assert.Null(sdk.locationReminderHelp);
             Application.systemLanguage = SystemLanguage.German;
-            string said = Printed(() => giftgaming.setTranslationCallback(sample.translateToLanguage));
+            string said = Fresh.Printed(() => giftgaming.setTranslationCallback(sample.translateToLanguage));
             Assert.Contains("German Localisation which has not yet been translated", said);
             Assert.Equal("Gender", sdk.ggLocalisation.genderText);
         }
@@ -96,9 +87,9 @@ public class GiftSdkTests
         go.AddComponent<giftgaming>().unity5CaptureFixObject = fix;
         var init = go.AddComponent<giftgamingInit>();
         var canvases = new[] { new GameObject("A", typeof(Canvas)), new GameObject("B", typeof(Canvas)) };
-        Assert.Contains("giftgaming: running on UNITY_ANDROID", Printed(Frame));
+        Assert.Contains("giftgaming: running on UNITY_ANDROID", Fresh.Printed(Frame));
 
-        string device = Printed(() => { init.showToast("hi"); init.copyToAndroidClipboard("CODE"); });
+        string device = Fresh.Printed(() => { init.showToast("hi"); init.copyToAndroidClipboard("CODE"); });
         Assert.Contains("AndroidToast.instance.showToast(\"hi\")", device);
         Assert.Contains("AndroidToast.instance.copyToClipboard(\"CODE\")", device);
 
@@ -122,21 +113,21 @@ public class GiftSdkTests
     {
         Fresh.Reset();
         var toast = new AndroidToast();
-        string device = Printed(() => { toast.showMessage("one"); toast.showMessage("two"); });
+        string device = Fresh.Printed(() => { toast.showMessage("one"); toast.showMessage("two"); });
         Assert.Equal(1, Count(device, "currentActivity\n"));
         Assert.Equal(1, Count(device, "setContext(com.unity3d.player.UnityPlayer.currentActivity)"));
         Assert.Equal(2, Count(device, "currentActivity.runOnUiThread(runnable)\n"));
         Assert.Contains("runOnUiThread(runnable)\nAndroid: com.giftgaming.androidToastPlugin.AndroidToast.instance.showToast(\"two\")", device);
 
         var native = new GameObject("Native").AddComponent<NativeAndroidCalls>();
-        device = Printed(() => { native.copyToClipboard("C"); native.showMessage("m"); });
+        device = Fresh.Printed(() => { native.copyToClipboard("C"); native.showMessage("m"); });
         Assert.Equal(1, Count(device, ".instance("));
         Assert.Contains("instance.copyToClipboard(\"C\")", device);
         Assert.Contains("instance.showToast(\"m\")", device);
 
         var idle = new GameObject("Idle").AddComponent<PassViewObject>();
         var pass = new GameObject("PassView").AddComponent<PassViewObject>();
-        device = Printed(() => { pass.Init(); UnityEngine.Object.Destroy(idle.gameObject); UnityEngine.Object.Destroy(pass.gameObject); Frame(); });
+        device = Fresh.Printed(() => { pass.Init(); UnityEngine.Object.Destroy(idle.gameObject); UnityEngine.Object.Destroy(pass.gameObject); Frame(); });
         Assert.Contains("new com.giftgaming.PassViewPlugin()\nAndroid: com.giftgaming.PassViewPlugin.Init(\"PassView\")", device);
         Assert.Equal(1, Count(device, "PassViewPlugin.Destroy()"));
         Assert.Equal(0, Host.Errors);

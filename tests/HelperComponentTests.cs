@@ -9,14 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class HelperComponentTests
 {
-    static string Printed(Action act)
-    {
-        TextWriter old = Console.Out;
-        var sw = new StringWriter();
-        Console.SetOut(sw);
-        try { act(); } finally { Console.SetOut(old); }
-        return sw.ToString();
-    }
 
     static GameObject Rect(string name, Transform parent, Vector2 size)
     {
@@ -36,7 +28,7 @@ public class HelperComponentTests
         item.transform.SetParent(shop.transform);
         SIS.DBManager.IncreaseFunds("coins", 50);
 
-        string shown = Printed(() => { SIS.IAPManager.purchaseSucceeded("com.syravo.dragon"); SIS.IAPManager.PurchaseProduct("com.syravo.tofu"); });
+        string shown = Fresh.Printed(() => { SIS.IAPManager.purchaseSucceeded("com.syravo.dragon"); SIS.IAPManager.PurchaseProduct("com.syravo.tofu"); });
         Assert.Contains("Shop: Jetpack unlocked!", shown);
         Assert.True(item.purchased);
         Assert.Contains("Shop: Purchase of com.syravo.tofu was not paid.", shown);

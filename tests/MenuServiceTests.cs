@@ -23,14 +23,6 @@ public class MenuServiceTests
         for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Fresh.Tap();
         Host.Run(1);
     }
-    static string Output(Action a)
-    {
-        TextWriter was = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { a(); } finally { Console.SetOut(was); }
-        return w.ToString();
-    }
     static void AllVolumes(float v) => Assert.All(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => Assert.Equal(v, a.volume));
 
     [Fact]
@@ -119,7 +111,7 @@ public class MenuServiceTests
         PlayGame();
         Assert.Equal(Score.CurrentScore, gp.Scores["leaderboard.highscore"]);
         Assert.Equal(100, gp.Achievements["achievement.firstgame"]);
-        string shown = Output(() => { Fresh.Click("Leaderboards"); Fresh.Click("Achievements"); });
+        string shown = Fresh.Printed(() => { Fresh.Click("Leaderboards"); Fresh.Click("Achievements"); });
         Assert.Contains("leaderboard.highscore: Local Player " + Score.CurrentScore, shown);
         Assert.Contains("achievement.firstgame: unlocked", shown);
     }
@@ -130,7 +122,7 @@ public class MenuServiceTests
         Menu();
         PlayGame();
         var share = GameController.instance.GetComponent<SocialSharing>();
-        string opened = Output(() =>
+        string opened = Fresh.Printed(() =>
         {
             share.ShareToTwitter(); share.ShareToFacebook();
             share.ShareEd(); share.ShareDan(); share.ShareGreg(); share.ShareJames(); share.ShareShed();
@@ -148,11 +140,11 @@ public class MenuServiceTests
         Everyplay.HostReportReady(true);
         Assert.True(s.Gui.everyplayObjects[1].activeSelf);
         Fresh.Click("Record");
-        string game = Output(PlayGame);
+        string game = Fresh.Printed(PlayGame);
         Assert.Contains("recording started", game);
         Assert.Contains("recording stopped", game);
         Assert.False(Everyplay.IsRecording());
-        Assert.Contains("playing the last recording", Output(() => Fresh.Click("Replay")));
+        Assert.Contains("playing the last recording", Fresh.Printed(() => Fresh.Click("Replay")));
         Everyplay.HostReportReady(false);
         Assert.False(s.Gui.everyplayObjects[1].activeSelf);
         Assert.Equal(0, Host.Errors);
