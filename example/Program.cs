@@ -1,5 +1,5 @@
 // The start: builds the main scene, activates it and runs it at 60 frames a second. Each line typed is input:
-// an empty line taps the screen, a name clicks that active button or toggle; end of input quits.
+// an empty line taps the screen, a name clicks that active button or toggle (or a GUI button); end of input quits.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -45,6 +45,6 @@ public static class Program
             for (int i = 0; i < 6; i++) Host.Frame(Frame);
             Input.ReleaseMouse(0);
         }
-        else if (!UnityEngine.UI.UIHost.Click(line)) Console.WriteLine($"(no active button named '{line}')");
+        else if (!UnityEngine.UI.UIHost.Click(line)) GUI.HostClick(line); // else a button drawn by OnGUI, such as a gift's Close
     }
 }
