@@ -28,10 +28,10 @@ public class HelperComponentTests
         item.transform.SetParent(shop.transform);
         SIS.DBManager.IncreaseFunds("coins", 50);
 
-        string shown = Fresh.Printed(() => { SIS.IAPManager.purchaseSucceeded("com.syravo.dragon"); SIS.IAPManager.PurchaseProduct("com.syravo.tofu"); });
+        string shown = Fresh.Printed(() => { SIS.IAPManager.purchaseSucceeded("com.syravo.dragon"); SIS.IAPManager.PurchaseProduct("shop.tofu"); });
         Assert.Contains("Shop: Jetpack unlocked!", shown);
         Assert.True(item.purchased);
-        Assert.Contains("Shop: Purchase of com.syravo.tofu was not paid.", shown);
+        Assert.Contains("Shop: Purchase of shop.tofu was not paid.", shown);
 
         var holder = new GameObject("funds"); holder.SetActive(false);
         var funds = holder.AddComponent<UpdateFunds>();
