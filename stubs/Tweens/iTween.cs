@@ -9,9 +9,7 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-		linear, spring, easeOutBounce, easeInBack, easeOutBack, easeInOutBack
+		easeOutQuad, easeInOutSine, easeOutExpo, easeOutBack, linear
 	}
 
 	public enum LoopType { none, loop, pingPong }
@@ -177,42 +175,15 @@ public class iTween : MonoBehaviour
 		}
 	}
 
-	// The eased ratio for a linear ratio t in 0..1.
+	// The eased ratio for a linear ratio t in 0..1; the curves LeanTween also has are its own.
 	static float Ease(EaseType ease, float t)
 	{
-		const float s = 1.70158f, s2 = s * 1.525f;
 		switch (ease)
 		{
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-			case EaseType.easeInCubic: return t * t * t;
-			case EaseType.easeOutCubic: return 1f - Mathf.Pow(1f - t, 3f);
-			case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * Mathf.Pow(1f - t, 3f);
-			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
+			case EaseType.easeOutQuad: return LeanTween.Ease(LeanTweenType.easeOutQuad, t);
+			case EaseType.easeOutBack: return LeanTween.Ease(LeanTweenType.easeOutBack, t);
 			case EaseType.easeInOutSine: return (1f - Mathf.Cos(t * Mathf.PI)) / 2f;
-			case EaseType.easeInExpo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
 			case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-			case EaseType.easeInOutExpo:
-				if (t <= 0f || t >= 1f) return t;
-				return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, 10f - 20f * t)) / 2f;
-			case EaseType.spring: return 1f - Mathf.Cos(t * Mathf.PI * 2.5f) * (float)Math.Exp(-5f * t);
-			case EaseType.easeOutBounce:
-				if (t < 1f / 2.75f) return 7.5625f * t * t;
-				if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-				if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-				t -= 2.625f / 2.75f;
-				return 7.5625f * t * t + 0.984375f;
-			case EaseType.easeInBack: return t * t * ((s + 1f) * t - s);
-			case EaseType.easeOutBack: { float u = t - 1f; return 1f + u * u * ((s + 1f) * u + s); }
-			case EaseType.easeInOutBack:
-			{
-				float u = 2f * t;
-				if (u < 1f) return u * u * ((s2 + 1f) * u - s2) / 2f;
-				u -= 2f;
-				return (u * u * ((s2 + 1f) * u + s2) + 2f) / 2f;
-			}
 			default: return t;
 		}
 	}
