@@ -21,8 +21,6 @@ namespace UnityEngine
             }
         }
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         // Screen (pixels, z = distance in front of the camera) to world, and back.
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -36,8 +34,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(transform.rotation) * (w - transform.position);
             return new Vector3((v.x / (2 * orthographicSize * aspect) + 0.5f) * Screen.width, (v.y / (2 * orthographicSize) + 0.5f) * Screen.height, v.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
     }
 
     public static class RectTransformUtility
@@ -51,11 +47,6 @@ namespace UnityEngine
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
             localPoint = rect.InverseTransformPoint(ToWorld(rect, screenPoint, cam));
-            return true;
-        }
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = ToWorld(rect, screenPoint, cam);
             return true;
         }
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)

@@ -1,5 +1,5 @@
 // Stands in for the engine's Component, Behaviour and MonoBehaviour: the lifecycle messages as the engine sends them
-// (Awake, OnEnable, Start, OnDisable, OnDestroy), coroutines, Invoke, GetComponent shortcuts.
+// (Awake, OnEnable, Start, OnDisable, OnDestroy), coroutines, GetComponent shortcuts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,11 +27,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null) => m_GameObject.BroadcastMessage(methodName, value);
 
         // Engine hooks for the stand-in components.
         internal virtual void EngineUpdate() { }
@@ -138,23 +136,5 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.m_Method == methodName);
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
-
-        public void Invoke(string methodName, float time) => StartCoroutine(Invoker(methodName, time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(Invoker(methodName, time, repeatRate));
-        public void CancelInvoke() => Coroutines.Stop(this, c => c.m_Invoke != null);
-        public void CancelInvoke(string methodName) => Coroutines.Stop(this, c => c.m_Invoke == methodName);
-        public bool IsInvoking(string methodName) => Coroutines.Running(this, c => c.m_Invoke == methodName);
-        IEnumerator Invoker(string methodName, float time, float repeat)
-        {
-            Coroutines.Current.m_Invoke = methodName;
-            if (time > 0) yield return new WaitForSeconds(time);
-            do
-            {
-                Call(methodName);
-                if (repeat >= 0) yield return new WaitForSeconds(repeat);
-            } while (repeat >= 0);
-        }
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

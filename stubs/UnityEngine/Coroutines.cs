@@ -20,7 +20,7 @@ namespace UnityEngine
         internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Routine }
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_Method, m_Invoke;
+        internal string m_Method;
         internal bool m_Done;
         internal Wait m_Wait;
         internal int m_Frame;
@@ -31,7 +31,6 @@ namespace UnityEngine
     internal static class Coroutines
     {
         internal static List<Coroutine> s_Running = new List<Coroutine>();
-        internal static Coroutine Current;
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
         {
@@ -50,13 +49,10 @@ namespace UnityEngine
         static void Step(Coroutine c)
         {
             if (c.m_Done) return;
-            Coroutine outer = Current;
-            Current = c;
             bool more;
             // A coroutine that throws is logged and ends; whoever waits on it waits on, as in the engine.
             try { more = c.m_Routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); c.m_Done = true; s_Running.Remove(c); return; }
-            finally { Current = outer; }
             if (c.m_Done) return;
             if (!more) { Finish(c); return; }
             c.m_Frame = Time.frameCount;
@@ -88,8 +84,6 @@ namespace UnityEngine
             foreach (Coroutine c in s_Running.ToArray())
                 if (c.m_Owner == (object)owner && which(c)) { c.m_Done = true; s_Running.Remove(c); }
         }
-        internal static bool Running(MonoBehaviour owner, Predicate<Coroutine> which) =>
-            s_Running.Exists(c => c.m_Owner == (object)owner && which(c));
 
         // Resumes the coroutines whose wait of the given kind is over (one frame at least after they yielded).
         internal static void Resume(Coroutine.Wait kind)

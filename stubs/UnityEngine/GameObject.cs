@@ -102,7 +102,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => m_Components.Where(type.IsInstanceOfType).ToArray();
 
@@ -123,13 +122,6 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.m_Parent)
                 if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T found && found != null) return found;
             return default;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         internal void RemoveComponent(Component c)
@@ -154,13 +146,8 @@ namespace UnityEngine
         // ---- Finding ----
         public static GameObject Find(string name)
         {
-            if (name.Contains('/')) return s_All.Where(g => g.transform.m_Parent == null && g.activeInHierarchy)
-                .Select(g => g.transform.Find(name.Substring(name.IndexOf('/') + 1)) is Transform t && g.name == name.Split('/')[0] ? t.gameObject : null)
-                .FirstOrDefault(g => g != null && g.activeInHierarchy);
             return s_All.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => s_All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => s_All.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         // ---- Messages: every MonoBehaviour with that method, public or not ----
@@ -171,10 +158,6 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components.ToArray())
                 if (c is MonoBehaviour mb && !mb.m_Destroyed) mb.Call(methodName, value, value != null);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Tree(false).ToArray()) g.SendMessage(methodName, value, options);
         }
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal virtual string GetName() => m_Name;
         internal virtual void SetName(string value) => m_Name = value ?? "";
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => m_Id;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -142,7 +141,6 @@ namespace UnityEngine
             else if (obj is Component c) c.gameObject.RemoveComponent(c);
             else obj.m_Destroyed = true;
         }
-        public static void DontDestroyOnLoad(Object target) { }
 
         // ---- Finding (components on active objects only) ----
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
