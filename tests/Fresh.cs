@@ -29,9 +29,14 @@ public static class Fresh
 
     public static void Reset()
     {
+        Clear();
+        PlayerPrefs.DeleteAll();
+    }
+
+    static void Clear()
+    {
         Host.Reset();
         foreach (var (field, value) in statics) field.SetValue(null, value);
-        PlayerPrefs.DeleteAll();
     }
 
     /// <summary>A new install's main scene, activated, after the given seconds of frames.</summary>
@@ -44,8 +49,7 @@ public static class Fresh
     /// <summary>The main scene on the prefs as they are (a restart), activated, after the given seconds of frames.</summary>
     public static MainScene Start(float seconds = 0)
     {
-        Host.Reset();
-        foreach (var (field, value) in statics) field.SetValue(null, value);
+        Clear();
         PlayerPrefs.Reload();
         MainScene scene = MainScene.Build();
         scene.Root.SetActive(true);
