@@ -1,6 +1,7 @@
 // The main scene as the engine would load it: every object the player's flows reach, with its fields set as the
 // scene sets them and its animators declared. Placeholder art is blank. The start (Program) and the tests build it here.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -382,21 +383,20 @@ public class MainScene
         Gui.iconPopTime = 0.3f; Gui.popAmount = 1.3f; Gui.ggVaultIntructionText = "Your gifts are kept in the vault";
 
         // Logo
-        logo.gameObject.AddComponent<Animator>().Declare("", "End", 0, null);
-        var logoAnim = logo.GetComponent<Animator>();
+        var logoAnim = logo.gameObject.AddComponent<Animator>();
         logoAnim.Play("Logo");
         logoAnim.DeclareState("Logo", 2f, "End");
         logo.gameObject.AddComponent<LogoAnimationController>().socialTimeOut = 3;
 
         // The two main menus, landscape and portrait
-        var coinTexts = new System.Collections.Generic.List<Text>(); var comboTexts = new System.Collections.Generic.List<Text>();
-        var giftRects = new System.Collections.Generic.List<RectTransform>(); var adRects = new System.Collections.Generic.List<RectTransform>();
-        var countRects = new System.Collections.Generic.List<RectTransform>(); var countTexts = new System.Collections.Generic.List<Text>();
-        var titles = new System.Collections.Generic.List<GameObject>(); var scoreObjs = new System.Collections.Generic.List<GameObject>();
-        var highObjs = new System.Collections.Generic.List<GameObject>(); var comboObjs = new System.Collections.Generic.List<GameObject>();
-        var toggles = new System.Collections.Generic.List<Toggle>(); var everyplay = new System.Collections.Generic.List<GameObject>();
-        var scoreTexts = new System.Collections.Generic.List<Text>(); var highTexts = new System.Collections.Generic.List<Text>();
-        var trays = new System.Collections.Generic.List<IconTray>();
+        var coinTexts = new List<Text>(); var comboTexts = new List<Text>();
+        var giftRects = new List<RectTransform>(); var adRects = new List<RectTransform>();
+        var countRects = new List<RectTransform>(); var countTexts = new List<Text>();
+        var titles = new List<GameObject>(); var scoreObjs = new List<GameObject>();
+        var highObjs = new List<GameObject>(); var comboObjs = new List<GameObject>();
+        var toggles = new List<Toggle>(); var everyplay = new List<GameObject>();
+        var scoreTexts = new List<Text>(); var highTexts = new List<Text>();
+        var trays = new List<IconTray>();
         Settings settings = Game.GetComponent<Settings>();
         Notifications notes = Game.GetComponent<Notifications>();
         foreach (RectTransform m in new[] { menu, portrait })
