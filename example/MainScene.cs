@@ -210,7 +210,7 @@ public class MainScene
         GameObject cube = Obj("Cube", root, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource));
         cube.tag = "Player";
         cube.transform.position = new Vector3(0, -4, 0);
-        cube.GetComponent<AudioSource>().clip = Clip("jump");
+        cube.GetComponent<AudioSource>().clip = Clip("jump"); cube.GetComponent<AudioSource>().playOnAwake = false;
         cube.GetComponent<Rigidbody2D>().fixedAngle = true;
         GameObject shock = Obj("Shock", cube.transform, typeof(MeshFilter), typeof(MeshRenderer));
         GameObject startCritter = UnityEngine.Object.Instantiate(Critters[0]);
@@ -456,6 +456,7 @@ public class MainScene
         Button pauseButton = Btn("Pause", gameplay, Gui.PauseCheck);
         Gui.pauseButton = pauseButton.gameObject;
         Gui.pregameScreens = Enumerable.Range(0, 5).Select(i => Label("PreGame" + i, gameplay, i == 0 ? "TAP TO START" : "TUTORIAL " + i).gameObject).ToArray();
+        foreach (GameObject pre in Gui.pregameScreens) pre.SetActive(false);
         GameObject banner = UI("ObjectiveBanner", gameplay, 600, 120).gameObject;
         var om = Game.gameObject.AddComponent<ObjectiveManager>();
         om.notificationRect = (RectTransform)banner.transform; om.notificationText = Label("BannerText", banner.transform);

@@ -30,6 +30,8 @@ public class StartTests
         PlayerPrefs.SetInt("playTutorial", 1);
         PlayerPrefs.Save();
         MainScene s = Fresh.Start(3);
+        float farthest = 0;
+        Collectible.e_Collected += at => farthest = Mathf.Max(farthest, Vector2.Distance(at, s.Cube.transform.position));
         Fresh.Click("Play");
         Assert.Equal(GameController.State.Gameplay, GameController.CurrentState);
         Fresh.Tap();
@@ -37,11 +39,17 @@ public class StartTests
         Fresh.Tap(0.1f);
         Assert.True(s.Cube.transform.position.y > start.y, "the critter jumps");
         s.CoinPrefab.Spawn(s.Cube.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
+        for (int i = 0; i < 3; i++) // a plane's barrage, far from the critter
+        {
+            s.RigidCoinPrefab.Spawn(s.Cube.transform.position + new Vector3(6, 6, 0), Quaternion.identity);
+            Host.Frame(1 / 60f);
+        }
         Host.Run(0.5f);
         Assert.True(Score.CurrentScore >= 1);
         for (int i = 0; i < 40 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f);
         for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Fresh.Tap();
         Host.Run(2);
+        Assert.True(farthest < 2, "a coin scored " + farthest + " units from the critter");
         Assert.Equal(Score.CurrentScore, Score.HighScore);
         Assert.Equal(Score.CurrentScore, CoinsCollected.Count);
         Assert.Equal(0, Host.Errors);

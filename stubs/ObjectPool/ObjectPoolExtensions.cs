@@ -1,5 +1,6 @@
-// Stands in for the ObjectPool script's extension methods: per-prefab pools of inactive copies that
-// Spawn reuses before instantiating and Recycle returns copies to.
+// Stands in for the ObjectPool script's extension methods: pools of inactive copies for the prefabs that CreatePool
+// was called on, which Spawn reuses before instantiating and Recycle returns copies to. Any other prefab's copies are
+// new each time and destroyed when recycled.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,12 +34,13 @@ public static class ObjectPoolExtensions
 		return Spawn(prefab, position, prefab.transform.localRotation);
 	}
 
-	// A recycled copy from the prefab's pool (made on first use) if one is left, else a new one; placed and activated.
+	// A recycled copy from the prefab's pool if it has one and a copy is left, else a new one (of that pool, if any);
+	// placed and activated.
 	public static GameObject Spawn(this GameObject prefab, Vector3 position, Quaternion rotation, Transform parent = null)
 	{
 		List<GameObject> list;
 		GameObject obj = null;
-		if (!pools.TryGetValue(prefab, out list)) pools[prefab] = list = new List<GameObject>();
+		if (pools.TryGetValue(prefab, out list))
 		{
 			while (obj == null && list.Count > 0)
 			{
@@ -49,7 +51,7 @@ public static class ObjectPoolExtensions
 		if (obj == null)
 		{
 			obj = Object.Instantiate(prefab);
-			prefabOf[obj] = prefab;
+			if (list != null) prefabOf[obj] = prefab;
 		}
 		obj.transform.SetParent(parent);
 		obj.transform.position = position;

@@ -1,5 +1,6 @@
 // Stands in for the engine's UI graphics: Graphic (colour, rectTransform), Text and Image. The console is the screen:
-// a Text prints its new text on a line of its own when it changes while it is shown (enabled, object active).
+// a Text prints its text on a line of its own when it becomes shown (enabled, object active) and when it changes
+// while shown.
 using System;
 
 namespace UnityEngine.UI
@@ -28,6 +29,8 @@ namespace UnityEngine.UI
                 if (isActiveAndEnabled) Console.WriteLine(m_Text);
             }
         }
+
+        void OnEnable() { if (m_Text.Length > 0) Console.WriteLine(m_Text); }
     }
 
     public class Image : MaskableGraphic

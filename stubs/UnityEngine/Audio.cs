@@ -1,7 +1,8 @@
 // Stands in for the engine's AudioClip and AudioSource. A clip has a name and a length. A source holds its clip,
 // volume, pitch, loop, mute and play position; it plays from Play (or after PlayDelayed's delay) until Stop, or for a
 // non-looping clip until the clip's length has passed (at pitch), advancing in real time each frame; Pause holds the
-// position, and Play goes on from it.
+// position, and Play goes on from it. The console is the speaker: Play prints the clip's name (and a pitch other than
+// 1) where the source is heard: enabled on an active object, volume above 0, not muted.
 using System;
 
 namespace UnityEngine
@@ -46,6 +47,8 @@ namespace UnityEngine
         public void PlayDelayed(float delay)
         {
             if (m_Clip == null) return;
+            if (isActiveAndEnabled && m_Volume > 0 && !mute)
+                Console.WriteLine("Sound: " + m_Clip.name + (pitch != 1 ? " at pitch " + pitch.ToString("0.###") : ""));
             m_Playing = true;
             m_Paused = false;
             m_Delay = delay;

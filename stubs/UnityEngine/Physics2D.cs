@@ -52,7 +52,7 @@ namespace UnityEngine
                     Bounds ba = a.bounds, bb = b.bounds;
                     float ox = Mathf.Min(ba.max.x, bb.max.x) - Mathf.Max(ba.min.x, bb.min.x);
                     float oy = Mathf.Min(ba.max.y, bb.max.y) - Mathf.Max(ba.min.y, bb.min.y);
-                    if (ox < 0 || oy < 0) continue;
+                    if (!(ox >= 0 && oy >= 0)) continue; // bounds that are not a number overlap nothing
                     touching.Add((a, b));
                     if (s_Touching.Contains((a, b)) || s_Touching.Contains((b, a))) continue;
                     if (a.isTrigger || b.isTrigger)

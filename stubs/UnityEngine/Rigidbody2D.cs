@@ -1,7 +1,7 @@
 // Stands in for the engine's Rigidbody2D: on each fixed step, unless kinematic, velocity gains gravity
 // (Physics2D.gravity * gravityScale) and the forces added since the last step, and moves the transform; angular
 // velocity (degrees a second) turns it about z unless fixedAngle. The moment of inertia comes from the collider on
-// the same object (box or circle), else it is the mass.
+// the same object (box or circle), else it is the mass. No torque, no turn: a body scaled to nothing does not spin.
 namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
@@ -37,7 +37,7 @@ namespace UnityEngine
 
         public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (isKinematic || fixedAngle) return;
+            if (isKinematic || fixedAngle || torque == 0) return;
             if (mode == ForceMode2D.Impulse) angularVelocity += torque / Inertia() * Mathf.Rad2Deg;
             else m_Torque += torque;
         }
@@ -65,7 +65,7 @@ namespace UnityEngine
             if (isKinematic) { m_Force = Vector2.zero; m_Torque = 0; return; }
             velocity += (Physics2D.gravity * gravityScale + m_Force / mass) * dt;
             if (fixedAngle) angularVelocity = 0;
-            else angularVelocity += m_Torque / Inertia() * Mathf.Rad2Deg * dt;
+            else if (m_Torque != 0) angularVelocity += m_Torque / Inertia() * Mathf.Rad2Deg * dt;
             m_Force = Vector2.zero;
             m_Torque = 0;
             Vector3 p = transform.position;
