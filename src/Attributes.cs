@@ -31,11 +31,10 @@ public class Attributes : MonoBehaviour {
 	public Texture2D maskTexture;
 	void Start () {
 		// Adds a non-looping AudioSource when none is attached, so the ambient loop always has one
-		// to play through; it is muted while the sound setting is off.
+		// to play through.
 		if (GetComponent<AudioSource>() == null)
 		{
 			gameObject.AddComponent<AudioSource>();
-			GetComponent<AudioSource>().volume = Settings.SoundOn ? 1 : 0;
 			GetComponent<AudioSource>().loop = false; 
 			GetComponent<AudioSource>().playOnAwake = false; 
 		}
@@ -57,6 +56,7 @@ public class Attributes : MonoBehaviour {
 				// Random.Range with int bounds excludes the maximum, so any index from 0 to Length
 				// minus 1 can be picked.
 				GetComponent<AudioSource>().clip = ambientSounds[Random.Range(0, ambientSounds.Length)];
+				GetComponent<AudioSource>().volume = Settings.SoundOn ? 1 : 0;
 				GetComponent<AudioSource>().Play();
 			}
 		}

@@ -90,7 +90,7 @@ public class Balloon : MonoBehaviour, IStun {
 		if (specialLoon) {
 			lastCoin = finalRopeNode;
 			if (ourCoin == null) {
-				ourCoin = rigidCoin.Spawn();
+				ourCoin = redCoin.Spawn();
 				ourCoin.GetComponent<CircleCollider2D>().isTrigger = true;
 			}
 			if (transform.GetChild(4) != null) {

@@ -115,7 +115,7 @@ public class CharacterSelector : MonoBehaviour {
 		}
 
 		int characterLastPlayed = PlayerPrefs.GetInt("selectedCharacter");
-		if (characterLastPlayed < characters.Length && characterLastPlayed >= 0){
+		if (characterLastPlayed < characterInfo.Count && characterLastPlayed >= 0){
 			currentlySelected = characterInfo.Keys.ToArray()[characterLastPlayed];
 		} else {
 			PlayerPrefs.SetInt("selectedCharacter", 0);

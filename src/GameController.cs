@@ -326,7 +326,7 @@ public class GameController : MonoBehaviour {
         }
 
         menuTutorial = false;
-        nextState = State.Menu;
+        if (nextState == State.MenuTutorial) nextState = State.Menu; // a Play pressed meanwhile goes on
     }
 
     private IEnumerator Gameplay() {

@@ -591,6 +591,7 @@ public class NewGUI : MonoBehaviour {
 			if(!isPaused){
 				isPaused = true;
 				Time.timeScale = 0;
+				if(e_Paused != null) e_Paused();
 				objectiveScreen.SetActive(true);
 				if(ObjectiveManager.instance.SlotOneComplete){
 					ObjectiveScreen.instance.FillCheckMark(1);
@@ -604,6 +605,7 @@ public class NewGUI : MonoBehaviour {
 			}else{
 				StartCoroutine("UnpauseDelay");
 				Time.timeScale = 1;
+				if(e_unPaused != null) e_unPaused();
 				objectiveScreen.SetActive(false);
 			}
 		}

@@ -158,6 +158,12 @@ public class Notifications : MonoBehaviour
 
 	void CheckForBillboard()
 	{
+		if (NewGUI.instance != null)
+		{
+			NewGUI.instance.GiftShown(giftShown);
+			NewGUI.instance.AdvertShown(adShown);
+			NewGUI.instance.CountdownShown(countdownShown);
+		}
 		if (countdownShown && !adShown && !giftShown)
 			StartCoroutine(CountdownRoutine());
 	}

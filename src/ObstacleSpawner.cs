@@ -13,6 +13,8 @@ public class SpawnPhase
     public int loonsWaitTime;
     public int maxClouds;
     public int cloudsWaitTime;
+    public int maxSpecialLoons;
+    public int specialLoonsWaitTime;
 }
 
 public class ObstacleSpawner : MonoBehaviour
@@ -101,6 +103,9 @@ public class ObstacleSpawner : MonoBehaviour
 
             maxClouds = currentSpawnPhase.maxClouds;
             cloudWaitTime = currentSpawnPhase.cloudsWaitTime;
+
+            maxSpecialLoons = currentSpawnPhase.maxSpecialLoons;
+            specialLoonWaitTime = currentSpawnPhase.specialLoonsWaitTime;
             yield return null;
         }
     }
@@ -187,6 +192,8 @@ public class ObstacleSpawner : MonoBehaviour
         StartCoroutine(CloudRoutine());
         StartCoroutine(PlanesRocketsRoutine());
         StartCoroutine(LoonsRoutine());
+        SpecialLoonsRoutineInstance = SpecialLoonsRoutine();
+        StartCoroutine(SpecialLoonsRoutineInstance);
         
         ComboSystem.instance.specialPhaseCoins = 3;
         StartCoroutine(SpawnerUpdateRoutine());

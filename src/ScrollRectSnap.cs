@@ -108,8 +108,8 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         {
             if ((scroll.verticalNormalizedPosition > 0) && (scroll.verticalNormalizedPosition < 1))
             {
-                targetH = points[nearestPoint];
-                LerpH = true;
+                targetV = points[FindNearest(scroll.verticalNormalizedPosition, points)];
+                LerpV = true;
             }
         }
     }

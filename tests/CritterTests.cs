@@ -38,8 +38,16 @@ public class CritterTests
         Assert.Equal(NewGUI.State.MainMenu, NewGUI.currentState);
         Assert.Equal(Color.red, s.Game.cloudMaterial[0].color);
         Application.Quit();
+        PlayerPrefs.SetInt("Star (UnityEngine.GameObject)", 1); // an objective critter, unlocked
+        PlayerPrefs.Save();
         s = Fresh.Start(3);
         Assert.Equal("Spike(Clone)", s.Cube.currentCharacter.name);
+        Fresh.Click("CharacterSelect");
+        Assert.Equal("Star", Hovered(s, -200));
+        Fresh.Click("Select");
+        Application.Quit();
+        s = Fresh.Start(3);
+        Assert.Equal("Star(Clone)", s.Cube.currentCharacter.name);
         Assert.Equal(0, Host.Errors);
     }
 

@@ -208,6 +208,7 @@ public class GameplayTests
         Vector3 at = s.Cube.transform.position;
         Host.Run(0.5f);
         Assert.Equal(0, Time.timeScale);
+        Assert.False(AudioManager.instance.musicSource.isPlaying, "the music pauses");
         Assert.Equal(at, s.Cube.transform.position);
         Assert.True(s.Gui.objectiveScreen.activeSelf);
         ObjectiveScreen os = s.Gui.objectiveScreen.GetComponent<ObjectiveScreen>();
@@ -215,6 +216,7 @@ public class GameplayTests
         Assert.Equal(Vector3.zero, os.checkmarkTwo.localScale);
         Fresh.Click("Pause");
         Assert.Equal(1, Time.timeScale);
+        Assert.True(AudioManager.instance.musicSource.isPlaying);
         Assert.False(s.Gui.objectiveScreen.activeSelf);
         Assert.NotEqual(at, s.Cube.transform.position);
     }

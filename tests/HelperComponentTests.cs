@@ -46,13 +46,13 @@ public class HelperComponentTests
         Assert.Equal(0, Host.Errors);
     }
 
-    static ScrollRectSnap Pager(out ScrollRect scroll)
+    static ScrollRectSnap Pager(out ScrollRect scroll, bool vertical = false)
     {
         var go = Rect("pager", null, new Vector2(100, 100));
         go.SetActive(false);
         scroll = go.AddComponent<ScrollRect>();
-        scroll.vertical = false;
-        scroll.content = (RectTransform)Rect("pages", go.transform, new Vector2(400, 100)).transform;
+        scroll.vertical = vertical; scroll.horizontal = !vertical;
+        scroll.content = (RectTransform)Rect("pages", go.transform, vertical ? new Vector2(100, 400) : new Vector2(400, 100)).transform;
         var snap = go.AddComponent<ScrollRectSnap>();
         snap.screens = 4; snap.snapSpeed = 10; snap.inertiaCutoffMagnitude = 50;
         go.SetActive(true);
@@ -89,6 +89,13 @@ public class HelperComponentTests
         Host.Run(3f);
         Assert.Equal(2, snap.GetPanel());
         Assert.Equal(1f / 3, scroll.horizontalNormalizedPosition, 3);
+
+        // A vertical list snaps its vertical position.
+        UnityEngine.Object.DestroyImmediate(scroll.gameObject);
+        Pager(out ScrollRect list, vertical: true);
+        Assert.True(UIHost.Drag("pager", new Vector2(0, -30)));   // 0.6 of the way: the third point is nearest
+        Host.Run(2f);
+        Assert.Equal(2f / 3, list.verticalNormalizedPosition, 3);
         Assert.Equal(0, Host.Errors);
     }
 

@@ -23,7 +23,8 @@ public class MenuServiceTests
         for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Fresh.Tap();
         Host.Run(1);
     }
-    static void AllVolumes(float v) => Assert.All(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => Assert.Equal(v, a.volume));
+    // Every source that plays is heard at that volume.
+    static void AllVolumes(float v) => Assert.All(UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying), a => Assert.Equal(v, a.volume));
 
     [Fact]
     public void J12_FreeGiftAfterTheFirstGameAddsCoinsAndSchedulesTheNext()
@@ -41,6 +42,7 @@ public class MenuServiceTests
         Host.Run(4);
         Assert.Equal(NewGUI.State.MainMenu, NewGUI.currentState);
         Assert.Equal(coins + 25, CoinsCollected.Count);
+        Assert.Equal(-300, s.Gui.giftRects[1].anchoredPosition.y, 0); // the claimed gift's panel goes
         PlayGame();
         string countdown = StartTests.Shown(s, "CountdownText");
         Assert.StartsWith("NEXT GIFT IN: 00:09:", countdown);
@@ -54,6 +56,9 @@ public class MenuServiceTests
         Assert.Empty(ELANManager.Scheduled);
         Application.Quit();
         Assert.Equal(2, ELANManager.Scheduled.Count);
+        Notifications.instance.ReadyGiftNow(); // the countdown runs out in the menu: the gift shows
+        Host.Run(2);
+        Assert.Equal(0, s.Gui.giftRects[1].anchoredPosition.y, 0);
         Assert.Equal(0, Host.Errors);
     }
 
@@ -99,6 +104,10 @@ public class MenuServiceTests
         Fresh.Tap();
         Assert.Equal(GameController.State.Menu, GameController.CurrentState);
         Assert.Equal(NewGUI.State.MainMenu, NewGUI.currentState);
+        GameController.instance.GetComponent<Settings>().PlayMenuTutorial();
+        Host.Run(0.5f);
+        Fresh.Click("Play"); // a Play pressed during the menu tutorial starts the game
+        Assert.Equal(GameController.State.Gameplay, GameController.CurrentState);
         Assert.Equal(0, Host.Errors);
     }
 
