@@ -294,7 +294,8 @@ public class MainScene
             new SpawnPhase { startTime = 0, maxRocketsPlanes = 1, rocketsPlanesWaitTime = 4, maxLoons = 1, loonsWaitTime = 3, maxClouds = 1, cloudsWaitTime = 3 },
             new SpawnPhase { startTime = 30, maxRocketsPlanes = 2, rocketsPlanesWaitTime = 3, maxLoons = 2, loonsWaitTime = 2, maxClouds = 2, cloudsWaitTime = 2 } };
 
-        BuildGui(root, floating, smoke, star, goldie, coinParticles);
+        BuildGui(camGo.transform, cc.gameplayZoomPortrait, floating, smoke, star, goldie, coinParticles);
+        rig.transform.SetAsLastSibling(); // the camera and the canvas it holds wake after the game's logic
     }
 
     GameObject Obstacle(string name, Type type)
@@ -358,10 +359,12 @@ public class MainScene
         return o;
     }
 
-    void BuildGui(Transform root, GameObject floating, GameObject smoke, GameObject star, GameObject goldie, GameObject coinParticles)
+    // The canvas hangs in front of the camera; in world space (critter select, objective screens) it fills its view.
+    void BuildGui(Transform camera, float zoom, GameObject floating, GameObject smoke, GameObject star, GameObject goldie, GameObject coinParticles)
     {
-        GameObject canvas = Obj("GUI", root, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
-        canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        GameObject canvas = Obj("GUI", camera, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+        canvas.transform.localPosition = new Vector3(0, 0, 100);
+        canvas.transform.localScale = Vector3.one * (2 * zoom / Screen.height);
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
         Gui = canvas.AddComponent<NewGUI>();
         Transform c = canvas.transform;
