@@ -14,7 +14,7 @@ public class MainScene
     public CubeController Cube;
     public NewGUI Gui;
     public CharacterSelector Selector;
-    public GameObject CoinPrefab, RigidCoinPrefab, BalloonPrefab, PlanePrefab, RocketPrefab, CloudPrefab;
+    public GameObject CoinPrefab, RigidCoinPrefab, RedCoinPrefab, BalloonPrefab, SpecialBalloonPrefab, PlanePrefab, RocketPrefab, CloudPrefab;
     public GameObject[] Critters;
 
     static Material Mat(string name, Color color)
@@ -125,6 +125,9 @@ public class MainScene
         // ---- Prefabs ----
         CoinPrefab = Coin("Coin", false);
         RigidCoinPrefab = Coin("RigidCoin", true);
+        RedCoinPrefab = Coin("RedCoin", true);
+        RedCoinPrefab.GetComponent<Collectible>().specialCoin = true;
+        RedCoinPrefab.GetComponentInChildren<MeshRenderer>(true).sharedMaterial.color = Color.red;
         Critters = new[] { Critter("Fluffy", Color.white), Critter("Spike", Color.red), Critter("Puff", Color.blue) };
         Critters[1].GetComponent<Attributes>().directionalLightCustomColour = new Color(1, 0.5f, 0.5f);
         var puff = Critters[2].GetComponent<Attributes>();
@@ -141,15 +144,15 @@ public class MainScene
 
         // ---- Camera, light, sky ----
         GameObject rig = Obj("CameraRig", root);
-        rig.transform.position = new Vector3(0, 0, -100);
+        rig.transform.position = new Vector3(0, 10, -100);
         GameObject camGo = Obj("Main Camera", rig.transform, typeof(Camera));
         camGo.tag = "MainCamera";
         camGo.GetComponent<Camera>().orthographicSize = 10;
         GameObject sky = Model("Sky", root, Color.white);
-        sky.transform.position = new Vector3(0, 0, 50);
+        sky.transform.position = new Vector3(0, 10, 50);
         sky.transform.localScale = new Vector3(40, 40, 1);
         GameObject gameplayPos = Obj("GameplayPos", root);
-        gameplayPos.transform.position = new Vector3(0, 0, -100);
+        gameplayPos.transform.position = new Vector3(0, 10, -100);
         GameObject clouds = Obj("Clouds", root);
         Renderer[] cloudRenderers = new Renderer[3];
         for (int i = 0; i < 3; i++)
@@ -170,15 +173,16 @@ public class MainScene
         GameObject lightGo = Obj("Directional Light", root, typeof(Light));
         lightGo.AddComponent<DirectionalLight>().lerpTime = 1;
 
-        // ---- Boundaries: child 2 is the top right, child 3 the bottom left ----
+        // ---- Boundaries: child 2 is the top right, child 3 the bottom left. The world, and the balloons' coins below
+        // its bottom edge, lie above y -9, where Collectible recycles coins that fell out of it ----
         GameObject boundaryParent = Obj("Boundaries", root);
         var bm = boundaryParent.AddComponent<BoundaryManager>();
         GameObject Boundary(string name, Transform parent)
         {
             GameObject b = Obj(name, parent);
             Obj("CloudsA", b.transform); Obj("CloudsB", b.transform);
-            Obj("TopRight", b.transform).transform.localPosition = new Vector3(8, 12, 0);
-            Obj("BottomLeft", b.transform).transform.localPosition = new Vector3(-8, -12, 0);
+            Obj("TopRight", b.transform).transform.localPosition = new Vector3(8, 22, 0);
+            Obj("BottomLeft", b.transform).transform.localPosition = new Vector3(-8, -2, 0);
             return b;
         }
         Boundary("Boundary", boundaryParent.transform);
@@ -205,11 +209,14 @@ public class MainScene
         cc.characterBottomLeftPos = new Vector2(0.3f, 0.3f); cc.characterTopRightPos = new Vector2(0.7f, 0.7f);
         cc.subMenuPositions = new SubMenu[0];
         cc.transitionTime = 0.5f; cc.camSpeed = 20; cc.cameraParent = rig;
+        var shake = camGo.AddComponent<ScreenShake>();
+        shake.loonShakeAmount = new Vector3(0.3f, 0.3f, 0); shake.planeShakeAmount = new Vector3(0.6f, 0.6f, 0); shake.deathShakeAmount = new Vector3(1, 1, 0);
+        shake.loonShakeTime = 0.3f; shake.planeShakeTime = 0.5f; shake.deathShakeTime = 0.8f; shake.shakeEaseType = iTween.EaseType.easeOutQuad;
 
         // ---- The critter ----
         GameObject cube = Obj("Cube", root, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource));
         cube.tag = "Player";
-        cube.transform.position = new Vector3(0, -4, 0);
+        cube.transform.position = new Vector3(0, 6, 0);
         cube.GetComponent<AudioSource>().clip = Clip("jump"); cube.GetComponent<AudioSource>().playOnAwake = false;
         cube.GetComponent<Rigidbody2D>().fixedAngle = true;
         GameObject shock = Obj("Shock", cube.transform, typeof(MeshFilter), typeof(MeshRenderer));
@@ -271,7 +278,8 @@ public class MainScene
         am.cubeObj = cube;
         am.musicSource = Source("Music"); am.SFXSource = Source("SFX"); am.ambientSource = Source("Ambient");
         am.planeSource = Source("Plane"); am.notificationSource = Source("Notification");
-        am.semiTone = 1.05946f; am.fadeSpeed = 1;
+        am.semiTone = 0.05946f; am.fadeSpeed = 1;
+        am.ambientSource.clip = Clip("ambience"); am.ambientSource.loop = true;
         FillClips(am);
 
         // ---- Obstacles ----
@@ -280,6 +288,8 @@ public class MainScene
         os.boundsSpawnBuffer = 2;
         CloudPrefab = Obstacle("CloudObstacle", typeof(CloudObstacle));
         BalloonPrefab = Obstacle("Balloon", typeof(Balloon));
+        SpecialBalloonPrefab = Obstacle("SpecialBalloon", typeof(Balloon));
+        SpecialBalloonPrefab.GetComponent<Balloon>().specialLoon = true; SpecialBalloonPrefab.GetComponent<Balloon>().redCoin = RedCoinPrefab;
         PlanePrefab = Obstacle("Plane", typeof(Plane));
         RocketPrefab = Obstacle("Rocket", typeof(Rocket));
         Spawnable Sp(GameObject p, int prob, bool top, bool bottom, bool sides) =>
@@ -287,12 +297,12 @@ public class MainScene
         os.clouds = new[] { Sp(CloudPrefab, 100, false, false, true) };
         os.clouds[0].isCloud = true;
         os.loons = new[] { Sp(BalloonPrefab, 100, false, true, false) };
-        os.specialLoons = new[] { Sp(BalloonPrefab, 100, false, true, false) };
+        os.specialLoons = new[] { Sp(SpecialBalloonPrefab, 100, false, true, false) };
         os.planesRockets = new[] { Sp(PlanePrefab, 50, false, false, true), Sp(RocketPrefab, 100, false, true, false) };
         os.planesRockets[0].isPlaneRocket = true; os.planesRockets[1].isPlaneRocket = true; os.planesRockets[1].goesStraight = true;
         os.spawnPhases = new[] {
-            new SpawnPhase { startTime = 0, maxRocketsPlanes = 1, rocketsPlanesWaitTime = 4, maxLoons = 1, loonsWaitTime = 3, maxClouds = 1, cloudsWaitTime = 3 },
-            new SpawnPhase { startTime = 30, maxRocketsPlanes = 2, rocketsPlanesWaitTime = 3, maxLoons = 2, loonsWaitTime = 2, maxClouds = 2, cloudsWaitTime = 2 } };
+            new SpawnPhase { startTime = 0, maxRocketsPlanes = 1, rocketsPlanesWaitTime = 4, maxLoons = 1, loonsWaitTime = 3, maxClouds = 1, cloudsWaitTime = 3, maxSpecialLoons = 2, specialLoonsWaitTime = 10 },
+            new SpawnPhase { startTime = 30, maxRocketsPlanes = 2, rocketsPlanesWaitTime = 3, maxLoons = 2, loonsWaitTime = 2, maxClouds = 2, cloudsWaitTime = 2, maxSpecialLoons = 3, specialLoonsWaitTime = 8 } };
 
         BuildGui(camGo.transform, cc.gameplayZoomPortrait, floating, smoke, star, goldie, coinParticles);
         rig.transform.SetAsLastSibling(); // the camera and the canvas it holds wake after the game's logic
@@ -329,7 +339,7 @@ public class MainScene
             var b = o.AddComponent<Balloon>(); c = b;
             b.squishSpeed = 3; b.noOfRopePoints = 4; b.ropeNodes = nodes; b.ropeNode = nodes[0]; b.ropeLength = 2; b.massScale = 1;
             b.finalRopeNode = nodes[3]; b.mat1 = Mat("Rope1", Color.white); b.mat2 = Mat("Rope2", Color.white);
-            b.balloonColors = new[] { Color.red, Color.blue, Color.green }; b.redCoin = RigidCoinPrefab; b.ropeRenderer = line;
+            b.balloonColors = new[] { Color.red, Color.blue, Color.green }; b.ropeRenderer = line;
         }
         else if (type == typeof(Plane))
         {
@@ -402,24 +412,34 @@ public class MainScene
         var trays = new List<IconTray>();
         Settings settings = Game.GetComponent<Settings>();
         Notifications notes = Game.GetComponent<Notifications>();
+        AudioManager am = Root.GetComponentInChildren<AudioManager>(true);
+        SocialSharing share = Game.GetComponent<SocialSharing>();
+        // A settings tray icon pops itself when pressed.
+        Button Icon(string name, Transform tray, params UnityEngine.Events.UnityAction[] onClick)
+        {
+            Button b = Btn(name, tray, onClick);
+            b.onClick.AddListener(() => Gui.PopIcon(b.gameObject));
+            return b;
+        }
         foreach (RectTransform m in new[] { menu, portrait })
         {
-            Btn("Play", m, Gui.PlayButton);
+            Btn("Play", m, Gui.PlayButton, am.MenuButtonSound);
             GameObject selButtons = UI("CharacterSelectButton", m).gameObject;
-            Btn("CharacterSelect", selButtons.transform, Gui.CharacterSelect).GetComponent<Image>().color = Color.white;
-            Btn("CharacterUnlock", selButtons.transform, Gui.CharacterUnlock).GetComponent<Image>().color = Color.white;
+            Btn("CharacterSelect", selButtons.transform, Gui.CharacterSelect, am.MenuButtonSound).GetComponent<Image>().color = Color.white;
+            Btn("CharacterUnlock", selButtons.transform, Gui.CharacterUnlock, am.MenuButtonSound).GetComponent<Image>().color = Color.white;
             var csb = selButtons.AddComponent<CharacterSelectButton>();
             csb.leftRect = (RectTransform)selButtons.transform.GetChild(0); csb.rightRect = (RectTransform)selButtons.transform.GetChild(1);
             csb.animateSpeed = 5; csb.flashTime = 0.5f; csb.inactiveColor = Color.grey; csb.flashColour = Color.yellow; csb.testProportion = 1;
-            Btn("Leaderboards", m, Gui.LeaderboardsButton); Btn("Achievements", m, Gui.AchievementsButton);
-            Btn("Credits", m, Gui.CreditsButton); Btn("RestoreTransactions", m, Gui.RestoreTransactions);
-            Button replay = Btn("Replay", m, Gui.ReplayButton); everyplay.Add(replay.gameObject);
+            Btn("Leaderboards", m, Gui.LeaderboardsButton, am.MenuButtonSound); Btn("Achievements", m, Gui.AchievementsButton, am.MenuButtonSound);
+            Btn("Credits", m, Gui.CreditsButton, am.MenuButtonSound); Btn("RestoreTransactions", m, Gui.RestoreTransactions, am.MenuButtonSound);
+            Button replay = Btn("Replay", m, Gui.ReplayButton, am.MenuButtonSound); everyplay.Add(replay.gameObject);
             GameObject rec = UI("Record", m).gameObject; Toggle recToggle = rec.AddComponent<Toggle>(); everyplay.Add(rec);
             recToggle.isOn = false; recToggle.onValueChanged.AddListener(Game.GetComponent<EveryplayHandler>().RecordingSwitch);
             replay.gameObject.SetActive(false); rec.SetActive(false); // shown when recording is supported
             coinTexts.Add(Label("Coins", m)); comboTexts.Add(Label("HighestCombo", m));
             titles.Add(UI("Title", m).gameObject);
             GameObject so = UI("ScoreDisplay", m).gameObject; scoreObjs.Add(so); scoreTexts.Add(Label("Score", so.transform));
+            Btn("Twitter", m, share.ShareToTwitter, am.MenuButtonSound); Btn("Facebook", m, share.ShareToFacebook, am.MenuButtonSound);
             GameObject ho = UI("HighScoreDisplay", m).gameObject; highObjs.Add(ho); highTexts.Add(Label("HighScore", ho.transform));
             comboObjs.Add(UI("ComboDisplay", m).gameObject);
             RectTransform giftRect = UI("FreeGift", m); Btn("ClaimGift", giftRect, notes.ClaimGift); giftRects.Add(giftRect);
@@ -428,12 +448,14 @@ public class MainScene
             RectTransform tray = UI("SettingsTray", m);
             RectTransform icons = UI("Icons", tray, 100, 300);
             GameObject sound = UI("Sound", icons).gameObject; Toggle t = sound.AddComponent<Toggle>(); t.onValueChanged.AddListener(settings.SetSound); toggles.Add(t);
-            Btn("Tutorial", icons, settings.PlayTutorial);
-            Button vault = Btn("Vault", icons);
+            t.onValueChanged.AddListener(on => Gui.PopIcon(sound));
+            Icon("Tutorial", icons, settings.PlayTutorial);
+            Icon("MenuTutorial", icons, settings.PlayMenuTutorial);
+            Button vault = Icon("Vault", icons);
             if (m == menu) { Gui.vaultButton = vault; Gui.instructionsHighlight = (RectTransform)vault.transform; }
             else { Gui.portraitVaultButton = vault; Gui.portraitInstructonsHighlight = (RectTransform)vault.transform; }
             var it = tray.gameObject.AddComponent<IconTray>(); it.icons = icons; it.animateSpeed = 8; trays.Add(it);
-            Btn("Settings", tray, it.Switch);
+            Btn("Settings", tray, it.Switch, am.MenuButtonSound);
         }
         Gui.coinsCollectedTexts = coinTexts.ToArray(); Gui.highestComboTexts = comboTexts.ToArray();
         Gui.giftRects = giftRects.ToArray(); Gui.advertRects = adRects.ToArray(); Gui.countdownRects = countRects.ToArray();
@@ -500,7 +522,10 @@ public class MainScene
         Selector.cagePrefab = Model("Cage", Prefabs.transform, Color.grey);
         Selector.characterNumber = Label("CharacterNumber", select);
         Selector.lockedColor = Color.black; Selector.unlockedColor = Color.white;
-        Btn("Back", select, Gui.BackButton); Btn("Back", credits, Gui.BackButton);
+        Btn("Back", select, Gui.BackButton, am.MenuBackButtonSound); Btn("Back", credits, Gui.BackButton, am.MenuBackButtonSound);
+        Btn("Shed", credits, share.ShareShed, am.MenuButtonSound); Btn("Dan", credits, share.ShareDan, am.MenuButtonSound);
+        Btn("Greg", credits, share.ShareGreg, am.MenuButtonSound); Btn("James", credits, share.ShareJames, am.MenuButtonSound);
+        Btn("Ed", credits, share.ShareEd, am.MenuButtonSound);
         GameObject parade = Obj("CritterParade", select, typeof(Animator));
         parade.GetComponent<Animator>().Declare("Next", "Parade", 3f, "Idle", "FinishedAnimating", 3f);
         parade.AddComponent<CritterAnimator>().animTransform = Obj("Walker", parade.transform).transform;
@@ -520,7 +545,8 @@ public class MainScene
         clawAnim.Declare("Animate", "CraneAnimation", 3f, "Idle", "Grab", 1.5f);
         var clawC = claw.AddComponent<Claw>(); clawC.clawTransform = clawHand.transform; clawC.followTransform = Obj("Follow", cable.transform).transform;
         var cu = unlock.gameObject.AddComponent<CharacterUnlocker>();
-        cu.unlockButton = Btn("Unlock", unlock, cu.Unlock).gameObject; cu.backButton = Btn("Back", unlock, Gui.BackButton).gameObject;
+        cu.unlockButton = Btn("Unlock", unlock, cu.Unlock, am.UnlockCharacterButtonSound).gameObject;
+        cu.backButton = Btn("Back", unlock, Gui.BackButton, am.MenuBackButtonSound).gameObject;
         cu.cableTransform = cable.transform; cu.clawTransform = clawHand.transform; cu.clawLocalPos = new Vector3(0, -1, 0);
         cu.groundLocalPos = new Vector3(0, -5, 0); cu.nameTextPos = new Vector2(0.5f, 0.7f); cu.puffOfSmoke = smoke;
         cu.moneyCat = UI("MoneyCat", unlock).gameObject;
@@ -531,10 +557,15 @@ public class MainScene
         // Scratch-card unlock
         GameObject cardHolder = UI("CardHolder", unlock).gameObject;
         GameObject card = Obj("ScratchCard", cardHolder.transform, typeof(Animator), typeof(ScratchIt));
-        card.GetComponent<Animator>().Declare("Animate", "ScratchCardUnlockAnimation", 2f, "Finish");
+        card.GetComponent<Animator>().Declare("Animate", "OpeningPacket", 1f, "WaitingForReveal", "PackOpenParticles", 0.5f);
+        card.GetComponent<Animator>().DeclareState("WaitingForReveal", 1f, "Finish", "NewCritterParticles", 0.2f);
         card.GetComponent<Animator>().Declare("Reset", "Start", 0f, null);
+        var events = card.AddComponent<ScratchCardEvents>();
+        events.packOpenParticles = Obj("PackOpenParticles", card.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); events.packOpenEmitCount = 20;
+        events.newCritterParticles = Obj("NewCritterParticles", card.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); events.newCritterEmitCount = 30;
         var ncu = unlock.gameObject.AddComponent<NewCharacterUnlock>();
-        ncu.scratchCard = card; ncu.scratchIt = card.GetComponent<ScratchIt>(); ncu.buttons = new GameObject[0];
+        GameObject scratch = Btn("Scratch", unlock, ncu.Unlock, am.UnlockCharacterButtonSound).gameObject;
+        ncu.scratchCard = card; ncu.scratchIt = card.GetComponent<ScratchIt>(); ncu.buttons = new[] { cu.unlockButton, scratch, cu.backButton };
         ncu.characterPos = Obj("CharacterPos", card.transform).transform; ncu.animateSpeed = 1; ncu.unlockedCharacterScale = 50;
         ncu.waitAfterReveal = 1; ncu.hideDistance = 1000; ncu.priceText = Label("Price", unlock);
         ncu.scratchTextRect = UI("ScratchText", unlock); ncu.nameText = Label("CardName", unlock); ncu.nameAnimateSpeed = 400;

@@ -118,8 +118,6 @@ public class NewGUI : MonoBehaviour {
 		pauseButton.SetActive(false);
 		CheckOrientation();
 
-		StartCoroutine(CharacterSelectSetup());
-
 		stateObjects = new Dictionary<State, GameObject>();
 		stateObjects.Add(State.MainMenu, mainMenuObject);
 		stateObjects.Add(State.Gameplay, gameplayObject);
@@ -133,6 +131,7 @@ public class NewGUI : MonoBehaviour {
 		stateObjects.Add(State.Credits, creditsObject);
 
 		SetState(State.Logo);
+		StartCoroutine(CharacterSelectSetup()); // after the Logo state, which hides every other screen
 	}
 
 	public void Start(){

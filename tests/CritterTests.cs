@@ -78,14 +78,17 @@ public class CritterTests
         var card = s.Root.GetComponentInChildren<NewCharacterUnlock>(true);
         Fresh.Click("CharacterUnlock");
         Assert.Equal("100 COINS", card.priceText.text);
-        card.Unlock();
+        Fresh.Click("Scratch", 0);
+        Assert.Equal(AudioManager.instance.unlockCharacterButton, AudioManager.instance.SFXSource.clip);
         Host.Run(1);
+        Assert.False(card.buttons.Any(b => b.activeSelf), "the buttons wait for the card");
         Assert.Equal(NewGUI.State.CharacterUnlock, NewGUI.currentState);
         Assert.Equal(s.Selector.GetSelectedCharacter().name, card.nameText.text);
         Assert.Equal(Vector2.zero, card.nameText.rectTransform.anchoredPosition);
         Assert.Equal(50, CoinsCollected.Count);
         Host.Run(1.5f);
         Assert.Equal(NewGUI.State.MainMenu, NewGUI.currentState);
+        Assert.All(card.scratchCard.GetComponentsInChildren<ParticleSystem>(true), p => Assert.True(p.emittedCount > 0, p.name + " emitted"));
         Assert.Equal(0, Host.Errors);
     }
 

@@ -20,7 +20,7 @@ public class GameplayTests
         CollectibleSpawner.SetSpawning(false);
         Host.Run(3);
         if (!obstacles)
-            foreach (SpawnPhase p in s.Root.GetComponentInChildren<ObstacleSpawner>().spawnPhases) p.maxClouds = p.maxLoons = p.maxRocketsPlanes = 0;
+            foreach (SpawnPhase p in s.Root.GetComponentInChildren<ObstacleSpawner>().spawnPhases) p.maxClouds = p.maxLoons = p.maxRocketsPlanes = p.maxSpecialLoons = 0;
         Fresh.Click("Play");
         Fresh.Tap(0.4f);
         return s;
@@ -34,12 +34,16 @@ public class GameplayTests
 
     static bool Floating(MainScene s, string text) => s.Gui.GetComponentsInChildren<Text>().Any(t => t.text == text);
 
-    // Taps whenever the critter has fallen below the middle, as a player keeps it up.
+    // Taps whenever the critter has fallen below the middle (y 10) or heads for a side wall, as a player keeps it up.
     static void Keep(MainScene s, float seconds)
     {
         for (float t = 0; t < seconds; t += 0.05f)
-            if (s.Cube.transform.position.y < 0 && CubeController.CurrentState == CubeController.State.Idle) { Fresh.Tap(0); t += 0.1f; }
+        {
+            Vector3 at = s.Cube.transform.position;
+            bool outward = at.x * s.Cube.GetComponent<Rigidbody2D>().velocity.x > 0 && Mathf.Abs(at.x) > 4 && at.y < 16;
+            if ((at.y < 10 || outward) && CubeController.CurrentState == CubeController.State.Idle) { Fresh.Tap(0); t += 0.1f; }
             else Host.Run(0.05f);
+        }
     }
 
 
@@ -64,12 +68,22 @@ public class GameplayTests
         Assert.True(Floating(s, "+5 BOUNCE BONUS"));
         Host.Run(1);
 
+        // Special balloons rise with red coins; the critter takes the red coin of each of three.
+        foreach (SpawnPhase p in s.Root.GetComponentInChildren<ObstacleSpawner>().spawnPhases) { p.maxSpecialLoons = 1; p.specialLoonsWaitTime = 1; }
         for (int i = 1; i <= 3; i++)
         {
-            GameObject red = UnityEngine.Object.Instantiate(s.RigidCoinPrefab, s.Cube.transform.position, Quaternion.identity);
-            red.GetComponent<Collectible>().specialCoin = true;
+            Collectible red = null;
+            for (int f = 0; f < 200 && red == null; f++)
+            {
+                Keep(s, 0.05f);
+                red = UnityEngine.Object.FindObjectsOfType<Balloon>().Select(b => b.transform.GetChild(4).GetComponentInChildren<Collectible>()).FirstOrDefault(c => c != null);
+            }
+            Assert.True(red.specialCoin, "a special balloon hangs a red coin");
+            Transform loon = red.transform.parent.parent;
+            loon.position += s.Cube.transform.position - red.transform.position;
             Host.Run(0.05f);
             Assert.True(Floating(s, i + "/3"));
+            loon.gameObject.Recycle();
         }
         Collectible[] Rain() => UnityEngine.Object.FindObjectsOfType<Collectible>().Where(c => c.transform.position.z == -59).ToArray();
         Keep(s, 1);
@@ -105,16 +119,17 @@ public class GameplayTests
             Keep(s, 0.05f);
             foreach (ObstacleController o in UnityEngine.Object.FindObjectsOfType<ObstacleController>())
                 if (!first.ContainsKey(o)) first[o] = o.transform.position;
-            Assert.True(CloudObstacle.Count <= 1 && Balloon.Count <= 1 && Plane.Count + Rocket.Count <= 1, "one of each at a time");
+            Assert.True(CloudObstacle.Count <= 1 && Balloon.Count <= 2 && Plane.Count + Rocket.Count <= 1, "one of each at a time, a special balloon beside a balloon");
         }
         Assert.True(first.Keys.Any(o => o.GetComponent<CloudObstacle>()) && first.Keys.Any(o => o.GetComponent<Balloon>()) && first.Keys.Any(o => o.GetComponent<Plane>() || o.GetComponent<Rocket>()));
         foreach (var (o, at) in first.Select(p => (p.Key, p.Value)).Where(p => p.Key.gameObject.activeSelf))
         {
-            Assert.True(Mathf.Abs(at.x) > 8 || Mathf.Abs(at.y) > 12, o.name + " comes in from an edge");
-            Assert.True(Vector2.Dot((Vector2)o.transform.position - at, -at) > 0, o.name + " heads across");
+            Vector2 middle = new Vector2(0, 10);
+            Assert.True(Mathf.Abs(at.x) > 8 || Mathf.Abs(at.y - middle.y) > 12, o.name + " comes in from an edge");
+            Assert.True(Vector2.Dot((Vector2)o.transform.position - at, middle - at) > 0, o.name + " heads across");
         }
 
-        foreach (SpawnPhase p in s.Root.GetComponentInChildren<ObstacleSpawner>().spawnPhases) p.maxClouds = p.maxLoons = p.maxRocketsPlanes = 0;
+        foreach (SpawnPhase p in s.Root.GetComponentInChildren<ObstacleSpawner>().spawnPhases) p.maxClouds = p.maxLoons = p.maxRocketsPlanes = p.maxSpecialLoons = 0;
         ObstacleController.DestroyAll();
         int side = 1;
         GameObject plane = null;
@@ -141,16 +156,26 @@ public class GameplayTests
     [Fact]
     public void ABalloonHitFromAboveThrowsUpSquashesAndDropsItsCoin()
     {
-        MainScene s = Game();
-        Balloon loon = null;
-        Rigidbody2D coin = null;
-        for (int i = 0; i < 40 && (CubeController.CurrentState != CubeController.State.Stunned || coin == null); i++)
+        MainScene s = Game(obstacles: true);
+        foreach (SpawnPhase p in s.Root.GetComponentInChildren<ObstacleSpawner>().spawnPhases) { p.maxClouds = p.maxRocketsPlanes = p.maxSpecialLoons = 0; p.maxLoons = 3; p.loonsWaitTime = 1; }
+        // Balloons rise from below the world, each that has a coin with its own, still there a moment after it appears.
+        var carries = new System.Collections.Generic.Dictionary<Balloon, Collectible>();
+        for (int f = 0; f < 600 && carries.Count < 6; f++)
+        {
+            Keep(s, 0.05f);
+            foreach (Balloon b in UnityEngine.Object.FindObjectsOfType<Balloon>())
+                if (!carries.ContainsKey(b)) carries[b] = b.transform.GetChild(4).GetComponentInChildren<Collectible>();
+        }
+        Assert.All(carries, p => Assert.Equal(p.Key.hasCoin, !ReferenceEquals(p.Value, null)));
+        Assert.Equal(carries.Count(p => p.Key.hasCoin), carries.Values.Where(c => !ReferenceEquals(c, null)).Distinct().Count());
+
+        Balloon loon = carries.Keys.Last(b => b && carries[b]);
+        Rigidbody2D coin = loon.transform.GetChild(4).GetComponentInChildren<Rigidbody2D>();
+        for (int i = 0; i < 40 && CubeController.CurrentState != CubeController.State.Stunned; i++)
         {
             Fresh.Tap(0.1f);
-            if (loon != null) loon.gameObject.Recycle();
-            loon = s.BalloonPrefab.Spawn(s.Cube.transform.position - new Vector3(0, 1f, 0), Quaternion.identity).GetComponent<Balloon>();
-            coin = loon.transform.GetChild(4).GetComponentInChildren<Rigidbody2D>();
-            if (coin != null) Host.Run(0.05f);
+            loon.transform.position = s.Cube.transform.position - new Vector3(0, 1f, 0);
+            Host.Run(0.05f);
         }
         Host.Run(0.1f);
         Assert.True(s.Cube.GetComponent<Rigidbody2D>().velocity.y > 0, "thrown up");

@@ -97,15 +97,13 @@ public class MenuServiceTests
         Assert.Equal(300, icons.anchoredPosition.y);
         Fresh.Click("Settings", 1);
         Assert.InRange(icons.anchoredPosition.y, 0, 1);
-        GameController.instance.GetComponent<Settings>().PlayMenuTutorial();
-        Host.Run(0.5f);
+        Fresh.Click("MenuTutorial");
         Assert.Equal(GameController.State.MenuTutorial, GameController.CurrentState);
         Assert.True(NewGUI.highlighting);
         Fresh.Tap();
         Assert.Equal(GameController.State.Menu, GameController.CurrentState);
         Assert.Equal(NewGUI.State.MainMenu, NewGUI.currentState);
-        GameController.instance.GetComponent<Settings>().PlayMenuTutorial();
-        Host.Run(0.5f);
+        Fresh.Click("MenuTutorial");
         Fresh.Click("Play"); // a Play pressed during the menu tutorial starts the game
         Assert.Equal(GameController.State.Gameplay, GameController.CurrentState);
         Assert.Equal(0, Host.Errors);
@@ -130,11 +128,9 @@ public class MenuServiceTests
     {
         Menu();
         PlayGame();
-        var share = GameController.instance.GetComponent<SocialSharing>();
         string opened = Fresh.Printed(() =>
         {
-            share.ShareToTwitter(); share.ShareToFacebook();
-            share.ShareEd(); share.ShareDan(); share.ShareGreg(); share.ShareJames(); share.ShareShed();
+            foreach (string button in new[] { "Twitter", "Facebook", "Credits", "Ed", "Dan", "Greg", "James", "Shed" }) Fresh.Click(button);
         });
         Assert.Contains("tweet?text=I%20just%20got%20a%20score%20of%20" + Score.CurrentScore + "%20in%20%23CloudCritters&lang=en", opened);
         Assert.Contains("&description=I%20got%20a%20score%20of%20" + Score.CurrentScore + "%20in%20%23CloudCritters.%20Think", opened);

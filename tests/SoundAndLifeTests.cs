@@ -9,6 +9,7 @@ public class SoundAndLifeTests
 
     static MainScene Returning()
     {
+        UnityEngine.Random.InitState(1);
         Fresh.Reset();
         PlayerPrefs.SetInt("playTutorial", 1);
         PlayerPrefs.Save();
@@ -32,13 +33,19 @@ public class SoundAndLifeTests
         AudioManager am = AudioManager.instance;
         AudioSource music = One<AudioSource>(s, "Music"), sfx = One<AudioSource>(s, "SFX");
         Assert.True(music.clip == am.mainMenuMusic && music.isPlaying);
+        Assert.True(am.ambientSource.clip != null && am.ambientSource.isPlaying, "the ambience plays");
+        AudioSource note = One<AudioSource>(s, "Notification");
         AudioSource critter = s.Cube.currentCharacter.GetComponent<AudioSource>();
         for (int i = 0; i < 60 && !critter.isPlaying; i++) Host.Run(0.2f);
         Assert.Contains(critter.clip, s.Cube.currentCharacter.GetComponent<Attributes>().ambientSounds);
         Fresh.Click("CharacterSelect");
         Assert.Equal(am.subMenuMusic[0], music.clip);
+        Assert.Equal(am.menuButtonClip, note.clip);
         Fresh.Click("Back");
         Assert.Equal(am.mainMenuMusic, music.clip);
+        Assert.Equal(am.menuBackButtonClip, note.clip);
+        Fresh.Click("Vault", 0);
+        Assert.Equal(am.iconPopClip, note.clip);
         Fresh.Click("Play", 0.1f);
         Assert.True(sfx.clip == am.transitionToGameClip && music.clip == am.gamePlayMusic && music.volume < 0.8f);
         Host.Run(1);
@@ -47,7 +54,9 @@ public class SoundAndLifeTests
         Coins(s);
         float[] steps = { -3, -1, 0, 1, 1.5f, 2, 3, 3.5f, 4, 4.5f, 5, 5.5f, 6, 7, 8, 8.5f };
         Assert.True(ComboSystem.CurrentChain >= 5 && sfx.clip == am.coinClip && sfx.isPlaying);
-        Assert.Equal(1 + am.semiTone * steps[System.Math.Min(ComboSystem.CurrentChain, 15)], sfx.pitch, 3);
+        float step = steps[System.Math.Min(ComboSystem.CurrentChain, 15)];
+        Assert.Equal(1 + am.semiTone * step, sfx.pitch, 3);
+        Assert.Equal(Mathf.Pow(2, step / 12), sfx.pitch, 1); // semitones up from 1
         s.BalloonPrefab.Spawn(s.Cube.transform.position - new Vector3(0, 1.2f, 0), Quaternion.identity);
         Host.Run(0.1f);
         Assert.Equal(am.loonBounceClip, sfx.clip);
@@ -58,7 +67,7 @@ public class SoundAndLifeTests
         Host.Run(0.1f);
         Assert.Equal(am.planeHitClip, sfx.clip);
         bool lightning = false;
-        for (int i = 0; i < 400 && GameController.CurrentState != GameController.State.Menu; i++)
+        for (int i = 0; i < 1200 && GameController.CurrentState != GameController.State.Menu; i++) // bounces on balloons included
         {
             Host.Frame(1 / 60f);
             lightning |= sfx.clip == am.lightningClip && sfx.isPlaying;
@@ -73,8 +82,8 @@ public class SoundAndLifeTests
         Host.Run(2);
         Fresh.Click("Sound");
         Assert.False(Settings.SoundOn);
-        AudioClip[] before = s.Root.GetComponentsInChildren<AudioSource>().Select(a => a.clip).ToArray();
         Fresh.Click("Play");
+        AudioClip[] before = s.Root.GetComponentsInChildren<AudioSource>().Select(a => a.clip).ToArray();
         Fresh.Tap(0.1f);
         Coins(s);
         Assert.Equal(before, s.Root.GetComponentsInChildren<AudioSource>().Select(a => a.clip).ToArray());
@@ -119,6 +128,7 @@ public class SoundAndLifeTests
 
         Fresh.Click("CharacterSelect");
         Transform walker = One<Transform>(s, "Walker"), fall = One<Transform>(s, "FallingCharacter");
+        Assert.Equal(1, walker.childCount); // one critter walks at a time
         Assert.True(walker.GetChild(0).name == "Fluffy(Clone)" || walker.GetChild(0).name == "Puff(Clone)");
         Assert.Equal("Spike(Clone)", fall.GetChild(0).name);
         Host.Run(0.2f);
@@ -159,9 +169,13 @@ public class SoundAndLifeTests
         Host.Run(0.2f);
         GameObject hat = s.Cube.currentCharacter.GetComponent<CharacterScript>().detatchables[0];
         Assert.True(hat.transform.parent == null && hat.GetComponent<Rigidbody2D>() != null, "sheds its hat");
+        Transform camera = One<Transform>(s, "Main Camera");
+        Assert.NotEqual(Vector3.zero, camera.localPosition); // the hit shakes the camera
         bool black = false;
-        for (int i = 0; i < 400 && GameController.CurrentState != GameController.State.Menu; i++) { Host.Frame(1 / 60f); black |= light.color == Color.black; }
+        for (int i = 0; i < 1200 && GameController.CurrentState != GameController.State.Menu; i++) { Host.Frame(1 / 60f); black |= light.color == Color.black; }
         Assert.True(black);
+        Host.Run(1);
+        Assert.Equal(Vector3.zero, camera.localPosition); // and it returns
         Assert.Equal(new Color(1, 0.5f, 0.5f), light.color);
         Assert.Equal(0, Host.Errors);
     }

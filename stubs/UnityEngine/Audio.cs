@@ -1,8 +1,8 @@
 // Stands in for the engine's AudioClip and AudioSource. A clip has a name and a length. A source holds its clip,
 // volume, pitch, loop, mute and play position; it plays from Play (or after PlayDelayed's delay) until Stop, or for a
 // non-looping clip until the clip's length has passed (at pitch), advancing in real time each frame; Pause holds the
-// position, and Play goes on from it. The console is the speaker: Play prints the clip's name (and a pitch other than
-// 1) where the source is heard: enabled on an active object, volume above 0, not muted.
+// position, and Play goes on from it. The console is the speaker: a clip that starts playing prints its name (and a
+// pitch other than 1) in the frame it is first heard: the source enabled on an active object, volume above 0, not muted.
 using System;
 
 namespace UnityEngine
@@ -27,7 +27,7 @@ namespace UnityEngine
         public float pitch = 1;
         public bool loop, mute;
         public bool playOnAwake = true;
-        [NonSerialized] bool m_Playing, m_Paused;
+        [NonSerialized] bool m_Playing, m_Paused, m_Starting;
         [NonSerialized] float m_Delay;
 
         public AudioClip clip
@@ -47,9 +47,7 @@ namespace UnityEngine
         public void PlayDelayed(float delay)
         {
             if (m_Clip == null) return;
-            if (isActiveAndEnabled && m_Volume > 0 && !mute)
-                Console.WriteLine("Sound: " + m_Clip.name + (pitch != 1 ? " at pitch " + pitch.ToString("0.###") : ""));
-            m_Playing = true;
+            m_Playing = m_Starting = true;
             m_Paused = false;
             m_Delay = delay;
         }
@@ -63,6 +61,9 @@ namespace UnityEngine
             if (!isPlaying) return;
             float dt = Time.unscaledDeltaTime;
             if (m_Delay > 0) { m_Delay -= dt; if (m_Delay > 0) return; dt = -m_Delay; m_Delay = 0; }
+            if (m_Starting && m_Volume > 0 && !mute)
+                Console.WriteLine("Sound: " + m_Clip.name + (pitch != 1 ? " at pitch " + pitch.ToString("0.###") : ""));
+            m_Starting = false;
             m_Time += dt * Math.Abs(pitch);
             float length = m_Clip.length;
             if (length <= 0 || m_Time < length) return;
