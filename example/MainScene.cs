@@ -373,6 +373,7 @@ public class MainScene
     void BuildGui(Transform camera, float zoom, GameObject floating, GameObject smoke, GameObject star, GameObject goldie, GameObject coinParticles)
     {
         GameObject canvas = Obj("GUI", camera, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+        canvas.GetComponent<CanvasScaler>().uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
         canvas.transform.localPosition = new Vector3(0, 0, 100);
         canvas.transform.localScale = Vector3.one * (2 * zoom / Screen.height);
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -442,9 +443,11 @@ public class MainScene
             Btn("Twitter", m, share.ShareToTwitter, am.MenuButtonSound); Btn("Facebook", m, share.ShareToFacebook, am.MenuButtonSound);
             GameObject ho = UI("HighScoreDisplay", m).gameObject; highObjs.Add(ho); highTexts.Add(Label("HighScore", ho.transform));
             comboObjs.Add(UI("ComboDisplay", m).gameObject);
-            RectTransform giftRect = UI("FreeGift", m); Btn("ClaimGift", giftRect, notes.ClaimGift); giftRects.Add(giftRect);
-            RectTransform adRect = UI("Advert", m); Btn("WatchAd", adRect, notes.WatchAd); adRects.Add(adRect);
-            RectTransform countRect = UI("Countdown", m); countTexts.Add(Label("CountdownText", countRect)); countRects.Add(countRect);
+            // The notices rise from below the menu's bottom edge (NewGUI slides a hidden one 300 down).
+            RectTransform bar = UI("BottomBar", m); bar.anchoredPosition = new Vector2(0, 100 - UnityEngine.Screen.height / 2f);
+            RectTransform giftRect = UI("FreeGift", bar); Btn("ClaimGift", giftRect, notes.ClaimGift); giftRects.Add(giftRect);
+            RectTransform adRect = UI("Advert", bar); Btn("WatchAd", adRect, notes.WatchAd); adRects.Add(adRect);
+            RectTransform countRect = UI("Countdown", bar); countTexts.Add(Label("CountdownText", countRect)); countRects.Add(countRect);
             RectTransform tray = UI("SettingsTray", m);
             RectTransform icons = UI("Icons", tray, 100, 300);
             GameObject sound = UI("Sound", icons).gameObject; Toggle t = sound.AddComponent<Toggle>(); t.onValueChanged.AddListener(settings.SetSound); toggles.Add(t);

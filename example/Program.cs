@@ -2,8 +2,8 @@
 // one every pace seconds (1 at first): an empty line taps the screen; a number sets the pace for the lines that follow
 // and takes no time itself;
 // < and > swipe the shown scroll view; /pause and /resume are the device leaving and returning to the game; /gift CODE
-// is the gift service delivering a gift; any other line clicks the active button or toggle of that name (or a GUI
-// button). End of input quits. At the start the device reports the replay recorder ready, as a phone that records does.
+// is the gift service delivering a gift; any other line clicks the active button or toggle of that name on the screen
+// (or a GUI button). End of input quits. At the start the device reports the replay recorder ready, as a phone that records does.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

@@ -66,13 +66,17 @@ public class MenuServiceTests
     public void J13_AWatchedAdGivesTheAdReward()
     {
         MainScene s = Menu();
+        Notifications.instance.adProbability = 1; // the offer shows when the menu comes back
+        PlayGame();
+        int coins = CoinsCollected.Count;
         Fresh.Click("WatchAd", 0.2f);
         Assert.Equal(NewGUI.State.GiftAnimation, NewGUI.currentState);
         Assert.Equal("+" + AdHandler.AdReward + " COINS!", StartTests.Shown(s, "Bonus"));
         Host.Run(4);
         Assert.Equal(NewGUI.State.MainMenu, NewGUI.currentState);
         Assert.True(AdHandler.AdReward > 0);
-        Assert.Equal(AdHandler.AdReward, CoinsCollected.Count);
+        Assert.Equal(coins + AdHandler.AdReward, CoinsCollected.Count);
+        Assert.False(UnityEngine.UI.UIHost.Click("WatchAd"), "the offer is gone");
         Assert.Equal(0, Host.Errors);
     }
 
@@ -159,6 +163,8 @@ public class MenuServiceTests
     public void J22_ABrandGiftOpensAfterTheChestAndTheVaultIsHighlightedOnce()
     {
         MainScene s = Menu();
+        Notifications.instance.adProbability = 1;
+        PlayGame(); // the free gift and the ad offer show
         giftgamingSDK.giftgaming.HostDeliverGift("GIFT1");
         Fresh.Click("ClaimGift", 4);
         Assert.True(ggGifts.Showing);

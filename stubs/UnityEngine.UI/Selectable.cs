@@ -1,5 +1,6 @@
 // Stands in for the engine's UI controls: Selectable (interactable), Button with its onClick event and Toggle with isOn
-// and its onValueChanged event. Click() is the host's pointer: it acts only while the control is shown and interactable.
+// and its onValueChanged event. Click() is the host's pointer: it acts only while the control is shown, on the screen
+// (its position seen through its canvas's camera, or none for an overlay) and interactable.
 using System;
 using UnityEngine.Events;
 
@@ -8,7 +9,16 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
-        internal bool CanClick => isActiveAndEnabled && interactable;
+        internal bool CanClick => isActiveAndEnabled && interactable && OnScreen;
+
+        bool OnScreen
+        {
+            get
+            {
+                Vector2 p = RectTransformUtility.WorldToScreenPoint(GraphicRaycaster.CameraFor(GetComponentInParent<Canvas>()), transform.position);
+                return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+            }
+        }
     }
 
     public class Button : Selectable
