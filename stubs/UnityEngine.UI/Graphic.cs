@@ -26,7 +26,7 @@ namespace UnityEngine.UI
                 value = value ?? "";
                 if (value == m_Text) return;
                 m_Text = value;
-                if (m_EnableSent && isActiveAndEnabled) Console.WriteLine(m_Text); // shown already: OnEnable prints it otherwise
+                if (m_EnableSent) Console.WriteLine(m_Text); // shown already: OnEnable prints it otherwise
             }
         }
 
