@@ -76,6 +76,13 @@ public static class Fresh
         return log.ToString();
     }
 
+    /// <summary>Waits for the game to end, then taps through the screens after it to the main menu.</summary>
+    public static void ToMenu()
+    {
+        for (int i = 0; i < 40 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f);
+        for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Tap();
+    }
+
     public static void Click(string name, float after = 0.5f)
     {
         Assert.True(UnityEngine.UI.UIHost.Click(name), "no active button " + name);

@@ -19,8 +19,7 @@ public class MenuServiceTests
     {
         Fresh.Click("Play");
         Fresh.Tap();
-        for (int i = 0; i < 40 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f);
-        for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Fresh.Tap();
+        Fresh.ToMenu();
         Host.Run(1);
     }
     // Every source that plays is heard at that volume.

@@ -89,8 +89,7 @@ public class SoundAndLifeTests
         Assert.Equal(before, s.Root.GetComponentsInChildren<AudioSource>().Select(a => a.clip).ToArray());
         Assert.All(s.Root.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0, a.volume));
         // Back in the menu the critter is a new copy of the one in its box, made while sound was on: still mute.
-        for (int i = 0; i < 40 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f);
-        for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Fresh.Tap();
+        Fresh.ToMenu();
         Host.Run(11);
         Assert.NotNull(s.Cube.currentCharacter.GetComponent<AudioSource>().clip);
         Assert.All(s.Root.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0, a.volume));

@@ -46,8 +46,7 @@ public class StartTests
         }
         Host.Run(0.5f);
         Assert.True(Score.CurrentScore >= 1);
-        for (int i = 0; i < 40 && GameController.CurrentState != GameController.State.Menu; i++) Host.Run(0.5f);
-        for (int i = 0; i < 10 && NewGUI.currentState != NewGUI.State.MainMenu; i++) Fresh.Tap();
+        Fresh.ToMenu();
         Host.Run(2);
         Assert.True(farthest < 2, "a coin scored " + farthest + " units from the critter");
         Assert.Equal(Score.CurrentScore, Score.HighScore);
