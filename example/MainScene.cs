@@ -511,7 +511,7 @@ public class MainScene
         sr.content = UI("Content", scroll.transform, 600, 600);
         Selector = select.gameObject.AddComponent<CharacterSelector>();
         Selector.scroll = sr; Selector.boxWidth = 200; Selector.characterSize = 60; Selector.selectedCharacterSize = 90;
-        Selector.growSize = 200; Selector.selectedCharDepth = -100; Selector.unselectedCharDepth = 0; Selector.characterHideDistance = 700;
+        Selector.growSize = 200; Selector.selectedCharDepth = -100; Selector.unselectedCharDepth = 0; Selector.characterHideDistance = 900;
         Selector.nameText = Label("Name", select);
         Button selectButton = Btn("Select", select, Selector.Select);
         Selector.characterSelectedButton = selectButton.gameObject;
@@ -567,7 +567,7 @@ public class MainScene
         events.packOpenParticles = Obj("PackOpenParticles", card.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); events.packOpenEmitCount = 20;
         events.newCritterParticles = Obj("NewCritterParticles", card.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); events.newCritterEmitCount = 30;
         var ncu = unlock.gameObject.AddComponent<NewCharacterUnlock>();
-        GameObject scratch = Btn("Scratch", unlock, ncu.Unlock, am.UnlockCharacterButtonSound).gameObject;
+        GameObject scratch = Btn("Scratch", unlock, am.UnlockCharacterButtonSound, ncu.Unlock).gameObject;
         ncu.scratchCard = card; ncu.scratchIt = card.GetComponent<ScratchIt>(); ncu.buttons = new[] { cu.unlockButton, scratch, cu.backButton };
         ncu.characterPos = Obj("CharacterPos", card.transform).transform; ncu.animateSpeed = 1; ncu.unlockedCharacterScale = 50;
         ncu.waitAfterReveal = 1; ncu.hideDistance = 1000; ncu.priceText = Label("Price", unlock);

@@ -79,7 +79,7 @@ public class CritterTests
         Fresh.Click("CharacterUnlock");
         Assert.Equal("100 COINS", card.priceText.text);
         Fresh.Click("Scratch", 0);
-        Assert.Equal(AudioManager.instance.unlockCharacterButton, AudioManager.instance.SFXSource.clip);
+        Assert.Equal(AudioManager.instance.critterCardUp, AudioManager.instance.SFXSource.clip);
         Host.Run(1);
         Assert.False(card.buttons.Any(b => b.activeSelf), "the buttons wait for the card");
         Assert.Equal(NewGUI.State.CharacterUnlock, NewGUI.currentState);
@@ -98,6 +98,7 @@ public class CritterTests
         MainScene s = Menu(150);
         Fresh.Click("CharacterSelect");
         Assert.Equal("Goldie", Hovered(s, -400));
+        Assert.All(s.Selector.GetComponentsInChildren<Renderer>().Where(r => r.transform.parent.name == "Goldie"), r => Assert.Equal(Color.black, r.material.color));
         Fresh.Click("Locked");
         Fresh.Click("Back");
         Fresh.Click("RestoreTransactions");
