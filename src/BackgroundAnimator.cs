@@ -88,10 +88,10 @@ public class BackgroundAnimator : MonoBehaviour {
 				if (hasCustom) {
 					int iCache = i;
 					if (customTex.Length == 1) {
-						iCache = Mathf.Min (iCache, 1);
+						iCache = Mathf.Min (iCache, 0);
 					}
 					if (customTex.Length == 2) {
-						iCache = Mathf.Min (iCache, 2);
+						iCache = Mathf.Min (iCache, 1);
 					}
 					if (customTex [iCache].material.GetTexture ("_MainTex") != null) {
 						customTex [iCache].material.SetColor ("_TintColor", new Color (0.5f, 0.5f, 0.5f, 0.5f));

@@ -149,7 +149,7 @@ public class Balloon : MonoBehaviour, IStun {
 		if (ropeRenderer.enabled) {
 			for (int i = 0; i < noOfRopePoints; i++) {
 				ropeRenderer.SetPosition (0, transform.position);
-				ropeRenderer.SetVertexCount (4);
+				ropeRenderer.SetVertexCount ((int) noOfRopePoints);
 				ropeRenderer.SetPosition (i, ropeNodes [i].transform.position);
 			}
 		}

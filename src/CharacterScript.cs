@@ -146,17 +146,17 @@ public class CharacterScript : MonoBehaviour {
                     if (moveDirs[i] == MoveDir.x)
                     {
                         moveName = "x";
-                        LeanTween.moveLocal(bits[i], new Vector3(bits[i].transform.localPosition.x + moveByAmounts[i], 0, 0), 0.76f);
+                        LeanTween.moveLocal(bits[i], bits[i].transform.localPosition + new Vector3(moveByAmounts[i], 0, 0), 0.76f);
                     }
                     else if (moveDirs[i] == MoveDir.y)
                     {
                         moveName = "y";
-                        LeanTween.moveLocal(bits[i], new Vector3(0, bits[i].transform.localPosition.y + moveByAmounts[i], 0), 0.76f);
+                        LeanTween.moveLocal(bits[i], bits[i].transform.localPosition + new Vector3(0, moveByAmounts[i], 0), 0.76f);
                     }
                     else if (moveDirs[i] == MoveDir.z)
                     {
                         moveName = "z";
-                        LeanTween.moveLocal(bits[i], new Vector3(0, 0, bits[i].transform.localPosition.z + moveByAmounts[i]), 0.76f);
+                        LeanTween.moveLocal(bits[i], bits[i].transform.localPosition + new Vector3(0, 0, moveByAmounts[i]), 0.76f);
                     }
 
                     didTail = false;
@@ -184,19 +184,19 @@ public class CharacterScript : MonoBehaviour {
                 if (moveDirs[0] == MoveDir.x)
                 {
                     moveName = "x";
-                    LeanTween.moveLocal(bits[0], new Vector3(bits[0].transform.localPosition.x + moveByAmounts[0], 0, 0), 0.76f);
+                    LeanTween.moveLocal(bits[0], bits[0].transform.localPosition + new Vector3(moveByAmounts[0], 0, 0), 0.76f);
                 }
 
                 if (moveDirs[0] == MoveDir.y)
                 {
                     moveName = "y";
-                    LeanTween.moveLocal(bits[0], new Vector3(0, bits[0].transform.localPosition.y + moveByAmounts[0], 0), 0.76f);
+                    LeanTween.moveLocal(bits[0], bits[0].transform.localPosition + new Vector3(0, moveByAmounts[0], 0), 0.76f);
                 }
 
                 if (moveDirs[0] == MoveDir.z)
                 {
                     moveName = "z";
-                    LeanTween.moveLocal(bits[0], new Vector3(0, 0, bits[0].transform.localPosition.z + moveByAmounts[0]), 0.76f);
+                    LeanTween.moveLocal(bits[0], bits[0].transform.localPosition + new Vector3(0, 0, moveByAmounts[0]), 0.76f);
                 }
 
             }
@@ -213,14 +213,14 @@ public class CharacterScript : MonoBehaviour {
                 {
                     objCache = bits[i];
                     LeanTween.cancel(objCache);
-                    LeanTween.rotateLocal(bits[i], startRots[i] - bits[i].transform.localEulerAngles, 1.3f).setEase(LeanTweenType.easeOutQuad);
+                    LeanTween.rotateLocal(bits[i], startRots[i], 1.3f).setEase(LeanTweenType.easeOutQuad);
                     LeanTween.moveLocal(bits[i], startPos[i], 1.3f).setEase(LeanTweenType.easeOutQuad);
                 }
             }
             else if (!didTail)
             {
                 LeanTween.cancel(bits[0]);
-                LeanTween.rotateLocal(bits[0], startRots[0] - bits[0].transform.localEulerAngles, 1.3f).setEase(LeanTweenType.easeOutQuad);
+                LeanTween.rotateLocal(bits[0], startRots[0], 1.3f).setEase(LeanTweenType.easeOutQuad);
                 LeanTween.moveLocal(bits[0], startPos[0], 1.3f).setEase(LeanTweenType.easeOutQuad);
             }
         }

@@ -60,6 +60,11 @@ public class CharacterSelectButton : MonoBehaviour {
         rightRect.anchorMin = Vector2.Lerp(rightRect.anchorMin, new Vector2(splitProportion,0f), animateSpeed * Time.deltaTime);
     }
 
+    void OnDestroy()
+    {
+        pool.Remove(this);
+    }
+
     void OnDisable()
     {
         leftRoutine = null;

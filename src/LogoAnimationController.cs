@@ -12,6 +12,7 @@ public class LogoAnimationController : MonoBehaviour {
     private int finishedHash;
     private bool finished;
     private bool timedOut;
+    private bool answered;
     public LayerMask logoMask;
     public LayerMask everythingMask;
 
@@ -25,6 +26,7 @@ public class LogoAnimationController : MonoBehaviour {
         if(animator.GetCurrentAnimatorStateInfo(0).shortNameHash == finishedHash && !finished) {
             finished = true;
             SocialAPI.instance.AuthenticateLocalUser((bool success) => {
+                answered = true;
                 if(!timedOut) Finished();
                 if (success) {
                     Debug.Log("GOOGLE PLAY SERVICES AUTHENTICATION SUCCESSFUL");
@@ -44,6 +46,6 @@ public class LogoAnimationController : MonoBehaviour {
     private IEnumerator SocialAPITimeout() {
         yield return new WaitForSeconds(socialTimeOut);
         timedOut = true;
-        Finished();
+        if(!answered) Finished();
     }
 }

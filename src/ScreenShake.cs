@@ -23,6 +23,13 @@ public class ScreenShake : MonoBehaviour {
         CubeController.e_HazardCollision += DeathShake;
     }
 
+    void OnDestroy()
+    {
+        CubeController.e_StunHazardLoon -= LoonShake;
+        CubeController.e_StunHazardPlane -= PlaneShake;
+        CubeController.e_HazardCollision -= DeathShake;
+    }
+
     void DeathShake()
     {
         iTween.Stop(mainCamera);

@@ -39,7 +39,7 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         if (screens > 0)
         {
             points = new float[screens];
-            stepSize = 1f / (float)(screens - 1);
+            stepSize = 1f / (float)Mathf.Max(1, screens - 1);
             for (int i = 0; i < screens; i++)
             {
                 points[i] = i * stepSize;
@@ -201,7 +201,7 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             else
             {
                 right = nearest;
-                left = nearest - 1;
+                left = Mathf.Max(0, nearest - 1);
             }
             float rightDist = scroll.horizontalNormalizedPosition - points[left];
             proportion = rightDist / stepSize;

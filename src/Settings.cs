@@ -14,12 +14,17 @@ public class Settings : MonoBehaviour
     public static bool FirstGame { get { return firstGame; } }
 
     static bool soundOn = false;
+    static bool resolutionSet = false;
 
     public static bool SoundOn { get { return soundOn; } }
 
     void Awake()
     {
-        Screen.SetResolution((int)(Screen.width * 0.69444f), (int)(Screen.height * 0.69444f), true);
+        if (!resolutionSet)
+        {
+            Screen.SetResolution((int)(Screen.width * 0.69444f), (int)(Screen.height * 0.69444f), true);
+            resolutionSet = true;
+        }
 
         Application.targetFrameRate = 45;
 

@@ -73,7 +73,20 @@ public class Stats : MonoBehaviour {
 		totalCoinsCollected = PlayerPrefs.GetInt("totalCoinsCollected");
 		totalGamesPlayed = PlayerPrefs.GetInt("totalGamesPlayed");
 		totalLongJumps = PlayerPrefs.GetInt("totalLongJumps");
+		totalBalloonBonus = PlayerPrefs.GetInt("totalBalloonBonus");
 		highestCombo = PlayerPrefs.GetInt("highestCombo");
+	}
+
+	void OnDestroy()
+	{
+		CubeController.e_Jump -= HandleJump;
+		Collectible.e_Collected -= HandleCollected;
+		ComboSystem.e_LongJump -= HandleLongJump;
+
+		GameController.e_StartGame -= HandleStartGame;
+		CubeController.e_HazardCollision -= HandleDeath;
+		CubeController.e_StunHazardLoon -= HandleLoonStun;
+		ComboSystem.e_BounceBonus -= HandleBalloonBonus;
 	}
 
 	void OnApplicationQuit()
@@ -85,6 +98,7 @@ public class Stats : MonoBehaviour {
 		PlayerPrefs.SetInt("totalCoinsCollected", totalCoinsCollected);
 		PlayerPrefs.SetInt("totalGamesPlayed", totalGamesPlayed);
 		PlayerPrefs.SetInt("totalLongJumps", totalLongJumps);
+		PlayerPrefs.SetInt("totalBalloonBonus", totalBalloonBonus);
 		PlayerPrefs.SetInt("highestCombo", highestCombo);
 	}
 

@@ -181,6 +181,15 @@ public class GameplayTests
         Assert.True(s.Cube.GetComponent<Rigidbody2D>().velocity.y > 0, "thrown up");
         Assert.True(loon.transform.localScale.y < 1 && loon.transform.localScale.x > 1, "squashed flat");
         Assert.False(coin.isKinematic, "its coin drops");
+
+        // A balloon with a rope of six points, enabled again from the pool, draws it to its last node.
+        GameObject end = new GameObject("RopeNode5"); end.transform.position = Vector3.one;
+        loon.ropeNodes = loon.ropeNodes.Append(new GameObject("RopeNode4")).Append(end).ToArray();
+        loon.noOfRopePoints = 6;
+        loon.gameObject.SetActive(false);
+        loon.gameObject.SetActive(true);
+        Host.Run(0.1f);
+        Assert.Equal(end.transform.position, loon.ropeRenderer.GetPosition(5));
     }
 
     [Fact]
@@ -258,10 +267,24 @@ public class GameplayTests
         Assert.Contains("highest combo = 2,", shown);
         Assert.Contains("game no = 1", shown);
         Application.Quit();
-        Fresh.Start(1);
+        s = Fresh.Start(3);
         Assert.Equal(1, Stats.TotalGamesPlayed);
         Assert.Equal(2, Stats.TotalCoinsCollected);
         Assert.Equal(2, Stats.TotalJumps);
         Assert.True(Stats.TotalTimePlayed > 1);
+
+        // Its scene loaded again: the new Stats alone counts a jump, and a bounce bonus outlives a quit.
+        GameObject holder = UnityEngine.Object.FindObjectOfType<Stats>().gameObject;
+        UnityEngine.Object.DestroyImmediate(holder.GetComponent<Stats>());
+        holder.AddComponent<Stats>();
+        Fresh.Click("Play");
+        Fresh.Tap(0.2f);
+        Assert.Equal(3, Stats.TotalJumps);
+        s.BalloonPrefab.Spawn(s.Cube.transform.position - new Vector3(0, 1f, 0), Quaternion.identity);
+        Host.Run(0.05f);
+        Coin(s);
+        Application.Quit();
+        Fresh.Start(1);
+        Assert.Equal(1, Stats.TotalBalloonBonus);
     }
 }

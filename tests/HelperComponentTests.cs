@@ -46,7 +46,7 @@ public class HelperComponentTests
         Assert.Equal(0, Host.Errors);
     }
 
-    static ScrollRectSnap Pager(out ScrollRect scroll, bool vertical = false)
+    static ScrollRectSnap Pager(out ScrollRect scroll, bool vertical = false, int screens = 4)
     {
         var go = Rect("pager", null, new Vector2(100, 100));
         go.SetActive(false);
@@ -54,7 +54,7 @@ public class HelperComponentTests
         scroll.vertical = vertical; scroll.horizontal = !vertical;
         scroll.content = (RectTransform)Rect("pages", go.transform, vertical ? new Vector2(100, 400) : new Vector2(400, 100)).transform;
         var snap = go.AddComponent<ScrollRectSnap>();
-        snap.screens = 4; snap.snapSpeed = 10; snap.inertiaCutoffMagnitude = 50;
+        snap.screens = screens; snap.snapSpeed = 10; snap.inertiaCutoffMagnitude = 50;
         go.SetActive(true);
         return snap;
     }
@@ -89,6 +89,8 @@ public class HelperComponentTests
         Host.Run(3f);
         Assert.Equal(2, snap.GetPanel());
         Assert.Equal(1f / 3, scroll.horizontalNormalizedPosition, 3);
+        scroll.horizontalNormalizedPosition = -0.05f; // pulled past the first page
+        Assert.True(snap.GetScrolling());
 
         // A vertical list snaps its vertical position.
         UnityEngine.Object.DestroyImmediate(scroll.gameObject);
@@ -96,6 +98,14 @@ public class HelperComponentTests
         Assert.True(UIHost.Drag("pager", new Vector2(0, -30)));   // 0.6 of the way: the third point is nearest
         Host.Run(2f);
         Assert.Equal(2f / 3, list.verticalNormalizedPosition, 3);
+
+        // A single page snaps back to its start.
+        UnityEngine.Object.DestroyImmediate(list.gameObject);
+        ScrollRectSnap single = Pager(out ScrollRect page, screens: 1);
+        Assert.True(UIHost.Drag("pager", new Vector2(-30, 0)));
+        Host.Run(2f);
+        Assert.Equal(0f, page.horizontalNormalizedPosition, 3);
+        Assert.Equal(1, single.GetPanel());
         Assert.Equal(0, Host.Errors);
     }
 

@@ -92,6 +92,9 @@ public class MenuServiceTests
         AllVolumes(0);
         Fresh.Click("Sound");
         AllVolumes(1);
+        int width = Screen.width;
+        new GameObject("Settings").AddComponent<Settings>(); // its scene loaded again
+        Assert.Equal(width, Screen.width);
         Fresh.Click("Credits");
         Assert.Equal(NewGUI.State.Credits, NewGUI.currentState);
         Fresh.Click("Back");

@@ -115,9 +115,14 @@ public class SoundAndLifeTests
         Assert.True(eyeMin < 0.5f, "blinks");
 
         GameObject puff = UnityEngine.Object.Instantiate(s.Prefabs.GetComponentsInChildren<CloudDissipate>(true)[0].gameObject);
+        BackgroundAnimator sky = One<BackgroundAnimator>(s, "Main Camera");
+        sky.cloudMaterials = sky.cloudMaterials.Append(sky.cloudMaterials[0]).ToArray(); // four cloud layers over two sky layers
         CharacterSelector.instance.UnlockCharacter(Copy("Puff"));
         Host.Run(0.1f);
         Assert.Equal("PuffSky0", One<MeshRenderer>(s, "SkyLayer0").sharedMaterial.mainTexture.name);
+        float skyAt = s.Game.skyRenderer.sharedMaterial.GetTextureOffset("_MainTex").x;
+        Host.Run(0.1f);
+        Assert.True(s.Game.skyRenderer.sharedMaterial.GetTextureOffset("_MainTex").x > skyAt, "the sky still scrolls");
         Assert.Equal("PuffLut", One<AmplifyColorEffect>(s, "Main Camera").LutTexture.name);
         CharacterSelector.instance.UnlockCharacter(Copy("Spike"));
         Host.Run(0.5f);
