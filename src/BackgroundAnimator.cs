@@ -34,6 +34,13 @@ public class BackgroundAnimator : MonoBehaviour {
 		instance = this;
 	}
 
+	void OnDestroy () {
+		CharacterSelector.e_SelectCharacter -= CustomBackgroundSetup;
+		CharacterSelector.e_SelectCharacter -= CustomAmplifyColorSetup;
+		GameController.e_StartGame -= ActivateMovingCustom;
+		GameController.e_EndGame -= DeactivateMovingCustom;
+	}
+
 	void ActivateMovingCustom () {
 		isGamePlay = true;
 	}

@@ -168,7 +168,7 @@ public class CameraController : MonoBehaviour
 
             //Lerps the corner positions to create the desired pos
             desiredPos = playerTransform.position + new Vector3(Mathf.Lerp (bl.x,tr.x,xProportion), Mathf.Lerp(bl.y,tr.y,yProportion),gameplayPos.position.z);
-            transform.parent.position = Vector3.MoveTowards(transform.parent.position, desiredPos, Time.fixedDeltaTime * camSpeed);
+            transform.parent.position = Vector3.MoveTowards(transform.parent.position, desiredPos, Time.deltaTime * camSpeed);
 
             camera.orthographicSize = NewGUI.PortraitMode ? gameplayZoomPortrait : gameplayZoom;
 

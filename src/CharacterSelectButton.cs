@@ -133,6 +133,11 @@ public class CharacterSelectButton : MonoBehaviour {
             case ButtonState.flashing:
                 if (leftRoutine == null)
                 {
+                    if (!this.gameObject.activeInHierarchy)
+                    {
+                        this.gameObject.SetActive(true);
+                    }
+
                     leftButton.enabled = true;
                     leftRoutine = Flash(leftImage, leftColor);
                     StartCoroutine(leftRoutine);

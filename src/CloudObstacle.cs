@@ -21,7 +21,8 @@ public class CloudObstacle : MonoBehaviour {
 	}
 
 	void Start () {
-		for (int i = 0; i < Random.Range(0,3); i++) {//popluate
+		int cloudCount = Random.Range(0,3);
+		for (int i = 0; i < cloudCount; i++) {//popluate
 			GameObject newCloud = Instantiate(cloud);
 			newCloud.GetComponent<Cloud> ().ActiveEyes (false);
 			newCloud.transform.SetParent (this.transform);

@@ -211,8 +211,8 @@ public class Collectible : MonoBehaviour {
             {
                 case Direction.top:
                     xVel = Random.Range(-3f, 3f);
-                    stunAmount = rigidbody.velocity.x > 0 ? -stunAmount : stunAmount;
-                    facingRight = rigidbody.velocity.x > 0 ? true: false;
+                    stunAmount = velocity.x > 0 ? -stunAmount : stunAmount;
+                    facingRight = velocity.x > 0 ? true: false;
                     forceDirection = new Vector2(xVel * .6f, stunAmount * 1.5f);
                     break;
                 case Direction.right:

@@ -47,5 +47,6 @@ public class DirectionalLight : MonoBehaviour {
 			timer += Time.deltaTime;
 			yield return null;
 		}
+		light.color = newColor;
 	}
 }

@@ -26,6 +26,12 @@ public class EveryplayHandler : MonoBehaviour {
 		isRecording = false;
 	}
 
+	void OnDestroy() {
+		Everyplay.ReadyForRecording -= HandleEveryplayIsReady;
+		Everyplay.ThumbnailReadyAtFilePath -= HandleThumbnailPath;
+		NewGUI.e_replayButton -= PlayLastRecording;
+	}
+
 	void HandleEveryplayIsReady(bool ready) {
 		isReady = ready;
 	}

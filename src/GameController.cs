@@ -95,6 +95,7 @@ public class GameController : MonoBehaviour {
 
     private void MegaBarrage(int scoreAmount, Vector3 position) {
         if(RainingCoinsInstance != null) StopCoroutine(RainingCoinsInstance);
+        if(KillCoinsInstance != null) StopCoroutine(KillCoinsInstance);
         if (e_RainingCoins != null) e_RainingCoins();
         RainingCoinsInstance = RainingCoins();
         StartCoroutine(RainingCoinsInstance);

@@ -105,7 +105,7 @@ public class Notifications : MonoBehaviour
 		while (!giftShown)
 		{
 			var timeLeft = nextGiftTime.Subtract(System.DateTime.Now);
-			var cleanTimeLeft = new System.TimeSpan(timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
+			var cleanTimeLeft = new System.TimeSpan(timeLeft.Days, timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 			string countdownString = "NEXT GIFT IN: " + cleanTimeLeft.ToString();
 			NewGUI.instance.SetCountdownText(countdownString);
 			yield return new WaitForSeconds(1f);
@@ -198,7 +198,7 @@ public class Notifications : MonoBehaviour
 			PlayerPrefs.SetInt("firstGift", 1);
 			giftShown = true;
 		}
-		else if (nextGiftTime.CompareTo(System.DateTime.Now) < 0)
+		else if (nextGiftTime.CompareTo(System.DateTime.Now) <= 0)
 			giftShown = true;
 		else
 			giftShown = false;

@@ -124,7 +124,7 @@ public class ObstacleSpawner : MonoBehaviour
                 {
                     int lowerLimit = higherLimit;
                     higherLimit = planesRockets[i].spawnProbability;
-                    if (rand > lowerLimit && rand < higherLimit)
+                    if (rand >= lowerLimit && rand < higherLimit)
                         spawn = planesRockets[i];
                 }
                 if (spawn != null)
@@ -149,7 +149,7 @@ public class ObstacleSpawner : MonoBehaviour
                 {
                     int lowerLimit = higherLimit;
                     higherLimit = specialLoons[i].spawnProbability;
-                    if (rand > lowerLimit && rand < higherLimit)
+                    if (rand >= lowerLimit && rand < higherLimit)
                         spawn = specialLoons[i];
                 }
                 if (spawn != null)
@@ -174,7 +174,7 @@ public class ObstacleSpawner : MonoBehaviour
                 {
                     int lowerLimit = higherLimit;
                     higherLimit = loons[i].spawnProbability;
-                    if (rand > lowerLimit && rand < higherLimit)
+                    if (rand >= lowerLimit && rand < higherLimit)
                         spawn = loons[i];
                 }
                 if (spawn != null)
@@ -219,7 +219,7 @@ public class ObstacleSpawner : MonoBehaviour
                 {
                     int lowerLimit = higherLimit;
                     higherLimit = clouds[i].spawnProbability;
-                    if (rand > lowerLimit && rand < higherLimit)
+                    if (rand >= lowerLimit && rand < higherLimit)
                         spawn = clouds[i];
                 }
                 if (spawn != null)

@@ -130,7 +130,7 @@ public class Rocket : MonoBehaviour, IStun
 		while (true)
 		{
 			ourCoinOne = ObjectPoolExtensions.Spawn(rigidCoin, coinLeftPos.position - new Vector3(-1, -0.3f, 0));
-			ourCoinThree = ObjectPoolExtensions.Spawn(rigidCoin, coinLeftPos.position - new Vector3(-1, -0.3f, 0));
+			ourCoinThree = ObjectPoolExtensions.Spawn(rigidCoin, coinRightPos.position - new Vector3(-1, -0.3f, 0));
 
 			ourCoinOne.GetComponent<Rigidbody2D>().AddForce(Vector2.left * coinForce);
 			ourCoinThree.GetComponent<Rigidbody2D>().AddForce(Vector2.right * coinForce);

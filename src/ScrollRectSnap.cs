@@ -48,7 +48,7 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         }
         else
         {
-            points[0] = 0;
+            points = new float[] { 0 };
         }
     
     }
@@ -89,7 +89,7 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
                 {
                     nearestPoint = dragStartNearest + 1;
                 }
-                else if (scroll.velocity.x > 1)
+                else if (scroll.velocity.x > 0)
                 {
                     nearestPoint = dragStartNearest - 1;
                 }

@@ -23,6 +23,12 @@ public class SocialAPI : MonoBehaviour {
 
     }
 
+    void OnDestroy()
+    {
+        NewGUI.e_leaderboardsButton -= ShowLeaderboards;
+        NewGUI.e_achievementsButton -= ShowAchievements;
+    }
+
     public void AuthenticateLocalUser(System.Action<bool> onComplete)
     {
         PlayGamesPlatform.Activate();

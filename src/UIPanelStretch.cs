@@ -26,7 +26,7 @@ public class UIPanelStretch : MonoBehaviour
 		if(rectTrans != null && grid != null)
 		{
 			// Wait until endframe to ensure the children's RectTransforms have been set
-			if(transform.childCount <= 0)
+			while(transform.childCount <= 0)
 				yield return new WaitForEndOfFrame();
 
 			// Take the height of a child, times by the number of the children + spacing, + top and bottom padding and set this height
