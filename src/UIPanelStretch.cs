@@ -15,8 +15,8 @@ public class UIPanelStretch : MonoBehaviour
 	public int maxCellSizeY;
 	
 	/// <summary>
-	/// Runs as a coroutine so it can wait one frame for the children to be created before measuring
-	/// them.
+	/// Runs as a coroutine so it can wait, a frame at a time, for the children to be created before
+	/// measuring them.
 	/// </summary>
 	IEnumerator Start() 
 	{
