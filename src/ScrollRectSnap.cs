@@ -35,11 +35,11 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         scroll = gameObject.GetComponent<ScrollRect>();
         scroll.inertia = true;
-        scroll.horizontalNormalizedPosition = (float)0;
+        scroll.horizontalNormalizedPosition = 0;
         if (screens > 0)
         {
             points = new float[screens];
-            stepSize = 1f / (float)Mathf.Max(1, screens - 1);
+            stepSize = 1f / Mathf.Max(1, screens - 1);
             for (int i = 0; i < screens; i++)
             {
                 points[i] = i * stepSize;

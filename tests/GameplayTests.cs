@@ -1,4 +1,4 @@
-// J3 combos and bonuses, J4 obstacles and stuns, J5 tutorial, J14 pause, J19 statistics: in the main scene.
+// Combos and bonuses, obstacles and stuns, tutorial, pause, statistics: in the main scene.
 using System;
 using System.IO;
 using System.Linq;

@@ -9,7 +9,7 @@ public class GiftSdkTests
 
     static void Frame() => Host.Frame(1 / 60f);
 
-    [Fact] // J23
+    [Fact]
     public void SampleGiftsOpensTheVaultAndAReadyGift()
     {
         Fresh.Reset();
@@ -42,7 +42,7 @@ public class GiftSdkTests
         Assert.Equal(0, Host.Errors);
     }
 
-    [Fact] // J24
+    [Fact]
     public void SampleLocalisationFillsInEnglishOnly()
     {
         Fresh.Reset();
@@ -75,7 +75,7 @@ public class GiftSdkTests
         Assert.Equal(0, Host.Errors);
     }
 
-    [Fact] // J25
+    [Fact]
     public void GiftgamingInitHooksReachThePlatform()
     {
         Fresh.Reset();
@@ -108,7 +108,7 @@ public class GiftSdkTests
 
     static int Count(string text, string part) => text.Split(part).Length - 1;
 
-    [Fact] // J26
+    [Fact]
     public void AndroidCallsSetUpOnceAndRunOnTheUiThread()
     {
         Fresh.Reset();

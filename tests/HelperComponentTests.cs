@@ -1,4 +1,4 @@
-// Components that live outside the main scene: the shop sample (J27), UI helpers (J28), mesh helpers (J29).
+// Components that live outside the main scene: the shop sample, UI helpers, mesh helpers.
 using System;
 using System.IO;
 using UnityEngine;

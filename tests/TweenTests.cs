@@ -5,7 +5,7 @@ using Xunit;
 
 public class TweenTests
 {
-    [Fact] // J28
+    [Fact]
     public void UIExampleMovesTurnsScalesAndTintsItsButton()
     {
         Fresh.Reset();
@@ -34,7 +34,7 @@ public class TweenTests
     static void Raise(string evt) =>
         ((CubeController.CubeEvent)typeof(CubeController).GetField(evt, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))();
 
-    [Fact] // J21
+    [Fact]
     public void ScreenShakePunchesTheCameraAndReturnsIt()
     {
         Fresh.Reset();
